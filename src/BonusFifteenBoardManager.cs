@@ -426,7 +426,7 @@ public class BonusFifteenBoardManager : BoardManager
                     // The centre block is skipped here because it has its own grow-then-shrink
                     // animation and is destroyed when that finishes.
                     if (coor.x == x && coor.y == y) continue;
-                    currentObject.GetComponent<BlockManager>().bonusFifteenTrans();
+                    currentObject.GetComponent<BlockManager>().bonusFifteenTrans(0.2f);
                     currentObject.tag = "Untagged";
                 }
                 boardMatrix[(int)coor.x, (int)coor.y] = 0;

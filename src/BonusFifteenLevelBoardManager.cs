@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
-using BoardUtils;
 /// <summary>
 /// Board for the merge bonus level: cell values 1..12 are block numbers, 70 marks a wall and 80 an
 /// empty cell, and 0 means a cell waiting to be refilled; rows and columns run from 1, so index 0

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using Cybenex;
+using Lolo;
 using System;
 using System.Collections;
 using System.Collections.Generic;

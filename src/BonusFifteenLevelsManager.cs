@@ -22,6 +22,10 @@ public class BonusFifteenLevelsManager : MonoBehaviour {
     Dictionary<int, GameObject> levelsObject;
     public GameObject lockedGroup;
 
+    static BonusFifteenLevelsManager () {
+        LevelsLoader.LoadBonusFifteenLevels (levels);
+    }
+
     private void Awake () {
         ThemeManager.instance.ApplyActiveTheme ();
         levelsObject = new Dictionary<int, GameObject> ();

@@ -121,7 +121,7 @@ public class ClasicBoardManager : BoardManager {
         // The clicked block's number counts up by the sum of the merged blocks' numbers. For
         // example, 2 merged with 3 and 4 goes from 2 to 9.
         StartCoroutine(incrementBlockNumber(blockManager, blockManager.connectionCount,
-            blockManager.connectionCount + totalConnection));
+            blockManager.connectionCount + totalConnection, .3f));
         DeleteBlocks(coordinats, x, y);
         // The waits line the steps up with the animations: delete, destroy and fall, then refill.
         yield return new WaitForSeconds(0.25f);
@@ -133,7 +133,7 @@ public class ClasicBoardManager : BoardManager {
 
         LeanTween.cancel("blink");
         makeConnection();
-        StartCoroutine(Settings.instance.activateGame());
+        StartCoroutine(Settings.instance.activateGame(0.25f));
 
         // saveBoardState waits 0.6 s and stops without saving if any cell is still empty, so it
         // needs the refill to be finished.
@@ -194,7 +194,7 @@ public class ClasicBoardManager : BoardManager {
             yield return new WaitForSeconds(0.03f);
             blockObject.GetComponent<BlockManager>().transType4();
             if ((int) coordinat.x == x && (int) coordinat.y == y)
-                blockObject.GetComponent<BlockManager>().setNumber();
+                blockObject.GetComponent<BlockManager>().setNumber(1);
             // Cells are marked 4 in the matrix after their blocks change, so the later connection
             // pass treats them as type 4.
             boardMatrix[(int) coordinat.x, (int) coordinat.y] = 4;

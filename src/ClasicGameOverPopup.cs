@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Stores;
 
 /// <summary>
 /// Game-over popup: redraws the saved final board, restarts the round and logs retry, share and

@@ -3,11 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using Stores;
 using UnityEngine.UI;
 using GoogleMobileAds.Api;
 using UnityEngine.Purchasing;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Runs a single endless round: setup, scoring, game over and the rewarded continue.

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using System.Linq;
-using UnityEngine.SocialPlatforms;
 using System;
 
 /// <summary>

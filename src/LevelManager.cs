@@ -4,7 +4,7 @@ using System.Collections;
 using DG.Tweening;
 using System.Collections.Generic;
 using com.adjust.sdk;
-using Cybenex;
+using Lolo;
 
 /// <summary>
 /// Drives one level attempt: goals, move or time limit, score, stars and gold, and the end popups.

@@ -26,6 +26,10 @@ public class LevelsManager : MonoBehaviour
     private GameObject levelContent;
     public GameObject levelsBlock;
     private Dictionary<int,GameObject> levelsObject;
+    static LevelsManager()
+    {
+        LevelsLoader.LoadLevels(levels);
+    }
     /// <summary>
     /// Any mode other than 1 to 4 gets a default Color32, which is transparent black.
     /// </summary>

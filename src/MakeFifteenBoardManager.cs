@@ -92,7 +92,7 @@ public class MakeFifteenBoardManager : BoardManager
 	}
 
 	public IEnumerator checkBoardClick(int x, int y) {
-		if (Boost.activeBoost != BoostType.Passive) {
+		if (Boost.activeBoost != BoostType.None) {
 			boostClicked(x, y);
 			yield break;
 		}

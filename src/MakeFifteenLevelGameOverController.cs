@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DigitalRubyShared;
 
 /// <summary>
 /// Game-over popup. The back button retries the level, and the rewarded next-level button starts

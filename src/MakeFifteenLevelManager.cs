@@ -460,7 +460,7 @@ public class MakeFifteenLevelManager : MonoBehaviour {
 		// After the last level, a message is shown and the scene changes to Mods after 2 seconds
 		// instead of loading a level.
 		if(nextLevel > MakeFifteenLevelsManager.levels.Count){
-			Message.instance.Show(Lang.instance.getKey("finished_all_level"),Cybenex.MessageType.Info);
+			Message.instance.Show(Lang.instance.getKey("finished_all_level"),Lolo.MessageType.Info);
 			StartCoroutine(Settings.instance.TransitionAfter(2f,"Mods"));
 		}else{
 			currentLevel = MakeFifteenLevelsManager.getLevel(nextLevel);
