@@ -17,6 +17,10 @@ public static class Session
 	// Starts the game as the phone does: every scene layout registered, then the first scene.
 	public static void Start()
 	{
+		// GetCountryCode asks a fixed address: WWW (HttpClient) goes through the http_proxy setting, which must
+		// point at this machine (a local answer, or port 9 where nothing answers: a failure), never out.
+		if (!Uri.TryCreate(Environment.GetEnvironmentVariable("http_proxy"), UriKind.Absolute, out Uri proxy) || !proxy.IsLoopback)
+			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
 		Host.Reset();
 		seenExceptions = 0;
 		Scenes.RegisterAll();
@@ -103,9 +107,10 @@ public static class Session
 	{
 		GameObject target = GameObject.Find(path);
 		if (target == null) { output.AppendLine("not found: " + path); return; }
-		foreach (var c in target.GetComponents<MonoBehaviour>())
-			if (Call(c, method, arg)) return;
-		output.AppendLine("no method " + method + " on " + path);
+		// A button's OnClick may list several calls on the object: METHOD1+METHOD2.
+		foreach (string m in method.Split('+'))
+			if (!target.GetComponents<MonoBehaviour>().Any(c => Call(c, m, arg)))
+				output.AppendLine("no method " + m + " on " + path);
 	}
 
 	static bool Call(MonoBehaviour target, string method, string arg)

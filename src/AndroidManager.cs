@@ -53,7 +53,6 @@ public class AndroidManager : MonoBehaviour
 	}
 	public void w50adssucceed()
 	{
-		GetComponent<Popup>().Close();
 		BonusFifteenManager.rewardedWatched = false;
 		BonusFifteenManager.instance.ShowGameOverPopup();
 	}

@@ -571,12 +571,11 @@ public class BoardManager : MonoBehaviour
             {
                 if (boardMatrix[i , j] != 0)
                 {
-                    int emptyBlocksCurrentY = 1;
+                    int emptyBlocksCurrentY = j;
 
-                    // The search stops before Settings.rows, so an empty top cell is never chosen
-                    // as a gap. When no gap is found, emptyBlocksCurrentY stays 1 and minusStep is
-                    // j-1, so the moves depend on the column contents.
-                    for(int k = 1; k < Settings.rows; k++)
+                    // The search covers only the rows below the block. When no gap is found,
+                    // emptyBlocksCurrentY stays j and minusStep is 0, so the block stays put.
+                    for(int k = 1; k < j; k++)
                     {
                         int emptyBlockCurrentY = boardMatrix [i , k];
                         if(emptyBlockCurrentY == 0)

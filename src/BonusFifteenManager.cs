@@ -227,7 +227,7 @@ public class BonusFifteenManager : MonoBehaviour {
         }
         // Saved-board and continue state are cleared so the next launch starts a fresh board.
         PlayerPrefs.SetInt ("Game.setupBoardFromStringForBonusFifteen", 0);
-        PlayerPrefs.SetInt ("Game.LastThunderstormGold", 0);
+        PlayerPrefs.SetInt ("Game.BonusFifteenLastThunderstormGold", 0);
         PlayerPrefs.SetInt("Game.bonusFifteen_score",0);
         StartCoroutine (setupBoardFromString (0, 0.6f));
     }

@@ -89,6 +89,7 @@ public class BonusFifteenRewardedContinuePopup : MonoBehaviour {
         BonusFifteenManager.instance.ContinueCanceled ();
     }
     public void rewardedDisplayed () {
+        GetComponent<Popup> ().Close ();
         BonusFifteenManager.instance.ContinueGame ();
     }
     public void rewardedClosed () {

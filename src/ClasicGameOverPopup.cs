@@ -56,9 +56,11 @@ public class ClasicGameOverPopup : MonoBehaviour {
     {
         boardMatrix = new int[9, 9];
 
+        // saveBoardState writes the final board 0.6 s after the last move, so it is read after
+        // that.
+        yield return new WaitForSeconds(0.7f);
         string boardString = PlayerPrefs.GetString("Game.boardTextForClasic");
         string[] array = boardString.Split('|');
-        yield return new WaitForSeconds(0.5f);
 
         foreach (string row in array)
         {

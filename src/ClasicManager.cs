@@ -83,8 +83,8 @@ public class ClasicManager : MonoBehaviour {
 
         requestInterstitials();
 
-        GameObject.Find("Canvas/CenterGroup/Buttons/RetryButton").SetActive(false);
-        GameObject.Find("Canvas/CenterGroup/Buttons/PauseButton").SetActive(true);
+        GameObject.Find("Canvas/CenterGroup/Buttons").transform.Find("RetryButton").gameObject.SetActive(false);
+        GameObject.Find("Canvas/CenterGroup/Buttons").transform.Find("PauseButton").gameObject.SetActive(true);
 
 
         Settings.type1PercentageClasicGame = 0;
@@ -114,8 +114,8 @@ public class ClasicManager : MonoBehaviour {
     public void GameOver()
     {
 
-        GameObject.Find("Canvas/CenterGroup/Buttons/RetryButton").SetActive(true);
-        GameObject.Find("Canvas/CenterGroup/Buttons/PauseButton").SetActive(false);
+        GameObject.Find("Canvas/CenterGroup/Buttons").transform.Find("RetryButton").gameObject.SetActive(true);
+        GameObject.Find("Canvas/CenterGroup/Buttons").transform.Find("PauseButton").gameObject.SetActive(false);
 
         PlayerPrefs.SetInt("Game.setupBoardFromStringForClasic", 0);
         // The flag is written as 0 now and again 0.6 s later.
@@ -155,8 +155,8 @@ public class ClasicManager : MonoBehaviour {
     public void rewardedDisplayed()
     {
 
-        GameObject.Find("Canvas/CenterGroup/Buttons/RetryButton").SetActive(false);
-        GameObject.Find("Canvas/CenterGroup/Buttons/PauseButton").SetActive(true);
+        GameObject.Find("Canvas/CenterGroup/Buttons").transform.Find("RetryButton").gameObject.SetActive(false);
+        GameObject.Find("Canvas/CenterGroup/Buttons").transform.Find("PauseButton").gameObject.SetActive(true);
 
         if (Settings.isMusicActive)
         {

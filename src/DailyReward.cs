@@ -67,7 +67,9 @@ public class DailyReward : MonoBehaviour
 
 	public void ShowDailyReward(int day)
 	{
-
+		GoldManager.increment(getDayReward(day));
+		Settings.instance.updateGoldText();
+		StartCoroutine(loadDays());
 	}
 
 	IEnumerator loadDays()

@@ -229,7 +229,7 @@ public class EndlessBoardManager : BoardManager
             GameObject.Find("Canvas/BottomGroup/endlessTutorialText").transform.DOLocalMoveX(-2000, .5f);
             PlayerPrefs.SetInt("Game.thunderstormModeStatus", 3);
 
-            GameObject.Find("Canvas/BottomGroup/BoostGroup/background").SetActive(false);
+            GameObject.Find("Canvas/BottomGroup/BoostGroup").transform.Find("background").gameObject.SetActive(false);
         }
 
         // An armed boost takes the click before the busy check, so a boost runs even while the
@@ -616,7 +616,7 @@ public class EndlessBoardManager : BoardManager
     {
         deleteTutorialBoard();
         tutorialStep(4, 3, "connection");
-        GameObject.Find("Canvas/BottomGroup/BoostGroup/background").SetActive(true);
+        GameObject.Find("Canvas/BottomGroup/BoostGroup").transform.Find("background").gameObject.SetActive(true);
     }
 
     /// <summary>
@@ -1024,10 +1024,11 @@ public class EndlessBoardManager : BoardManager
 
     public void ShowTutorialAnimation(int step)
     {
-        GameObject.Find("Canvas/BottomGroup/endlessTutorialText/Animation1").SetActive(false);
-        GameObject.Find("Canvas/BottomGroup/endlessTutorialText/Animation2").SetActive(false);
-        GameObject.Find("Canvas/BottomGroup/endlessTutorialText/Animation3").SetActive(false);
-        GameObject.Find("Canvas/BottomGroup/endlessTutorialText/Animation4").SetActive(false);
+        Transform tutorialText = GameObject.Find("Canvas/BottomGroup/endlessTutorialText").transform;
+        tutorialText.Find("Animation1").gameObject.SetActive(step == 1);
+        tutorialText.Find("Animation2").gameObject.SetActive(step == 2);
+        tutorialText.Find("Animation3").gameObject.SetActive(step == 3);
+        tutorialText.Find("Animation4").gameObject.SetActive(step == 4);
     }
 
     /// <summary>

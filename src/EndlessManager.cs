@@ -128,9 +128,9 @@ public class EndlessManager : MonoBehaviour {
 		}
         
 		if (PlayerPrefs.GetInt ("Game.thunderstormModeStatus") >= 1) {
-			GameObject.Find("Canvas/BottomGroup/BoostGroup").SetActive(true);
+			boost.boostGroup.SetActive(true);
 		} else {
-			GameObject.Find("Canvas/BottomGroup/BoostGroup").SetActive(false);
+			boost.boostGroup.SetActive(false);
 		}
 		
 		// The learn-150 mode starts only on the fourth endless game, and only if neither 150 flag
@@ -184,7 +184,7 @@ public class EndlessManager : MonoBehaviour {
 	}
 
 	public void ContinueCanceled() {
-    StartCoroutine(GameOver());		                
+    DisplayRewardedVideoPopup();
 	}
         
   public bool CheckContinueQuestion () {

@@ -79,8 +79,8 @@ public class EndlessRewardedContinuePopup : MonoBehaviour {
         EndlessManager.instance.ContinueGame();
     }
     public void ContinueWithRewarded() {
-        // Charges the same Thunderstorm cost that Awake compares against 30.
-        GoldManager.spend(EndlessManager.instance.boost.getBoostGold(BoostType.Thunderstorm));
+        // Grants the Thunderstorm cost, so the charge at the tap makes the continue free.
+        GoldManager.increment(EndlessManager.instance.boost.getBoostGold(BoostType.Thunderstorm));
         EndlessManager.instance.ContinueGame();
     }
 

@@ -14,6 +14,11 @@ public class HomeScene : MonoBehaviour
 		updateGoldText();
 	}
 
+	private void Start() {
+		// The daily reward check runs once Home is shown, after the 2 s splash.
+		StartCoroutine(Settings.instance.startDailyReward(2.5f));
+	}
+
 	private void Update() {
 		if(Input.GetKeyDown(KeyCode.Escape)) {
 			AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

@@ -17,7 +17,9 @@ public class IAPManager : MonoBehaviour, IStoreListener
     public static string noAdsProduct = "noadsproduct";
 
     private static System.Action<bool> rr;
-    public IAPProductListener IapListener { get; set; }
+    // Static: the store keeps calling the IAPManager it was initialized with, in the first scene.
+    private static IAPProductListener _iapListener;
+    public IAPProductListener IapListener { get { return _iapListener; } set { _iapListener = value; } }
     
     public static IAPManager Instance { get; set; }
 

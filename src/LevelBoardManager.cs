@@ -981,6 +981,7 @@ public class LevelBoardManager : BoardManager
             {
                 Settings.instance.showInAppPopup(Lang.instance.getKey("boost_no_enough_gold"));
                 LevelManager.instance.boost.SetPassiveAll();
+                Settings.isGameBusy = false;
             }
         }
         else if (activeBoost == BoostType.Magnet)
@@ -998,6 +999,7 @@ public class LevelBoardManager : BoardManager
             {
                 Settings.instance.showInAppPopup(Lang.instance.getKey("boost_no_enough_gold"));
                 LevelManager.instance.boost.SetPassiveAll();
+                Settings.isGameBusy = false;
             }
         }
     }

@@ -160,7 +160,7 @@ public class LevelManager : MonoBehaviour {
         } else {
             GameObject.Find ("Canvas/CenterGroup/levelBar/levelText").GetComponent<Text> ().text = string.Format(Lang.instance.getKey ("level_current_level"), currentLevel.level);
         }
-        GameObject.Find("Canvas/CenterGroup/Buttons/RetryButton").SetActive(false);
+        GameObject.Find("Canvas/CenterGroup/Buttons").transform.Find("RetryButton").gameObject.SetActive(false);
         GameObject.Find("Canvas/CenterGroup/levelBar/moveGroup/Text").GetComponent<Text>().text = (LevelsManager.isTimeMod) == false ? Lang.instance.getKey("level_move") : Lang.instance.getKey("level_time");
 
         AdjustEvent adjustEvent = new AdjustEvent ("YOUR_ADJUST_EVENT_TOKEN_2");

@@ -180,6 +180,8 @@ public class LevelsManager : MonoBehaviour
         }
         else
         {
+            // Mod1Groups also lists the mod 2 and 3 groups, and counts them under mode 1.
+            selectedLevelMode = 1;
             Transition.LoadLevel("Mod1Groups",1,ThemeManager.theme.A1);
         }
     }

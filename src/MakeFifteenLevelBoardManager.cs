@@ -512,6 +512,11 @@ public class MakeFifteenLevelBoardManager : BoardManager
 
                 Settings.instance.sendAnalyticsEvent("MakeFifteenLevel", "Boost", "Thunderstorm", nextGoldCount);
             }
+            else
+            {
+                Settings.instance.showInAppPopup(Lang.instance.getKey("boost_no_enough_gold"));
+                MakeFifteenLevelManager.instance.boost.SetPassiveAll();
+            }
         }
     }
 

@@ -54,7 +54,7 @@ public class RetryController : MonoBehaviour
             if (BonusFifteenManager.instance.checkInterstitialStatus()) SoundManager.instance.StopBackgroundMusic();
 
             PlayerPrefs.SetInt("Game.setupBoardFromStringForBonusFifteen", 0);
-            PlayerPrefs.SetInt("Game.LastThunderstormGold", 0);
+            PlayerPrefs.SetInt("Game.BonusFifteenLastThunderstormGold", 0);
             PlayerPrefs.SetInt("Game.bonusFifteen_score", 0);
             BonusFifteenManager.instance.InitGame();
         }
@@ -69,7 +69,7 @@ public class RetryController : MonoBehaviour
             if (MakeFifteenManager.instance.checkInterstitialStatus()) SoundManager.instance.StopBackgroundMusic();
 
             PlayerPrefs.SetInt("Game.setupBoardFromStringForMakeFifteen", 0);
-            PlayerPrefs.SetInt("Game.LastThunderstormGold", 0);
+            PlayerPrefs.SetInt("Game.MakeFifteenLastThunderstormGold", 0);
             PlayerPrefs.SetInt("Game.makeFifteen_score", 0);
             MakeFifteenManager.instance.InitGame();
         }

@@ -329,7 +329,8 @@ public class Settings : MonoBehaviour
     /// </summary>
     private void OnApplicationFocus(bool hasFocus)
     {
-        if (_isPause)
+        // Android sends the focus loss after the pause: the roll waits for the focus to come back.
+        if (_isPause && hasFocus)
         {
             int ratio = DataManager.Instance.GetStringWithName("RatioApplicationFocus").ValueInt;
             int cal = UnityEngine.Random.Range(0, 100);
@@ -463,7 +464,8 @@ public class Settings : MonoBehaviour
     }
 
     /// <summary>
-    /// Scene names are compared verbatim. Any other scene gets no update.
+    /// Scene names are compared verbatim. Any other scene asks the Canvas, where the Mods and group
+    /// screens keep their updateGoldText.
     /// </summary>
     public void updateGoldText()
     {
@@ -475,8 +477,18 @@ public class Settings : MonoBehaviour
         }else if( scene.name == "EndslessGame" )
         {
             EndlessManager.instance.updateGoldText();
-        }else if( scene.name == "GameLevel" ){
+        }else if( scene.name == "GameLevel" || scene.name == "DailyGame" ){
             LevelManager.instance.updateGoldText();
+        }else if( scene.name == "BonusFifteen" ){
+            BonusFifteenManager.instance.updateGoldText();
+        }else if( scene.name == "MakeFifteen" ){
+            MakeFifteenManager.instance.updateGoldText();
+        }else if( scene.name == "BonusFifteenLevel" ){
+            BonusFifteenLevelManager.instance.updateGoldText();
+        }else if( scene.name == "MakeFifteenLevel" ){
+            MakeFifteenLevelManager.instance.updateGoldText();
+        }else{
+            GameObject.Find("Canvas").SendMessage("updateGoldText", SendMessageOptions.DontRequireReceiver);
         }
     }
 

@@ -62,8 +62,8 @@ public class SoundManager : MonoBehaviour {
 	}
     public void PlayBlockClickSound()
     {
-        // The stored pref decides here, not Settings.isSoundActive, which SwitchController
-        // changes.
+        // The stored pref decides here; SwitchController writes it along with
+        // Settings.isSoundActive.
         if ( PlayerPrefs.GetInt("Game.isSoundActive") != 1)
         {
             return;

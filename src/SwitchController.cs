@@ -10,6 +10,7 @@ public class SwitchController : MonoBehaviour {
 		} else if (value == 0f) {
 			Settings.isSoundActive = false;
 		}
+		PlayerPrefs.SetInt("Game.isSoundActive", Settings.isSoundActive ? 1 : 0);
 	}
 
 	public void MusicSwitch(float value){
@@ -20,6 +21,7 @@ public class SwitchController : MonoBehaviour {
 			SoundManager.instance.StopBackgroundMusic();
 			Settings.isMusicActive = false;
 		}
+		PlayerPrefs.SetInt("Game.isMusicActive", Settings.isMusicActive ? 1 : 0);
 	}
 
 	public void DarkThemeSwitch(float value){

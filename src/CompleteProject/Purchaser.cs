@@ -59,6 +59,7 @@ namespace CompleteProject
 		}
 		public void restoreProducts()
 		{
+			IAPManager.Instance.RestorePurchases();
 		}
 		public void freeGold()
 		{
@@ -160,6 +161,8 @@ namespace CompleteProject
 			else if (String.Equals(productId, IAPManager.noAdsProduct, StringComparison.Ordinal))
 			{
 				PlayerPrefs.SetInt("Game.noAds", 1);
+				DataManager.Instance.ActiveProductId(productId);
+				GameMasterAds.Instance.DestroyAllAds();
 				Message.instance.Show(Lang.instance.getKey("inapp_noadsinstalled"), Lolo.MessageType.Info);
 			}
 			else

@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -8,6 +12,8 @@ using Xunit;
 // Starts the player on a fresh save folder, as a phone on first install.
 public static class Play
 {
+	static Play() => CountryProxy.Start();
+
 	public static void Fresh(string systemLanguage = "English")
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
@@ -26,4 +32,34 @@ public static class Play
 	}
 
 	public static T Find<T>(string path) where T : Component => GameObject.Find(path).GetComponent<T>();
+}
+
+// The proxy on this machine (http_proxy, which WWW's HttpClient honours) that answers GetCountryCode's request
+// to its fixed address, so no test reaches the real one. A test sets the JSON it answers.
+public static class CountryProxy
+{
+	public static string Answer = "{\"status\":\"fail\",\"message\":\"reserved range\"}";
+	public static string LastRequest;
+
+	public static void Start()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+		new Thread(() => { for (;;) Reply(listener.AcceptTcpClient()); }) { IsBackground = true }.Start();
+	}
+
+	static void Reply(TcpClient client)
+	{
+		using (client)
+		using (var stream = client.GetStream())
+		{
+			var reader = new StreamReader(stream, Encoding.ASCII);
+			LastRequest = reader.ReadLine();
+			while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+			byte[] body = Encoding.UTF8.GetBytes(Answer);
+			stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n"));
+			stream.Write(body);
+		}
+	}
 }

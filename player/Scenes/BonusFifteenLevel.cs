@@ -1,0 +1,41 @@
+// Bare layout standing in for the BonusFifteenLevel scene (a Bonus Fifteen level) and its popups.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	[Scene]
+	static void BonusFifteenLevel()
+	{
+		var canvas = Common();
+		Lay.At(canvas, "CenterGroup/levelBar/blockGrid");
+		Lay.Text(canvas, "CenterGroup/levelBar/levelText");
+		Lay.Text(canvas, "CenterGroup/levelBar/moveGroup/moveCount");
+		var root = BfGame(canvas, typeof(BonusFifteenLevelManager), typeof(BonusFifteenLevelBoardManager));
+		var boost = root.GetComponent<Boost>();
+		BfBoost(boost.boostGroup, "Thunderstorm", BoostType.Thunderstorm, boost);
+		BfBoost(boost.boostGroup, "Move", BoostType.Move, boost);
+		var board = root.GetComponent<BonusFifteenLevelBoardManager>();
+		BfBlocks(board);
+		board.mblock70 = Lay.Prefab("mblock70", typeof(BlockManager), typeof(Image));
+		board.mblock70.GetComponent<BlockManager>().type = 70;
+		board.mblock80 = Lay.Prefab("mblock80", typeof(BlockManager), typeof(Image));
+		board.mblock80.GetComponent<BlockManager>().type = 80;
+
+		var manager = root.GetComponent<BonusFifteenLevelManager>();
+		manager.levelBlock = Lay.Prefab("levelBlock", typeof(Image));
+		Lay.Text(manager.levelBlock, "Text");
+
+		var passed = Popup("BonusFifteenLevelPassedPrefab", "Text", "gold_row/gold");
+		passed.AddComponent<BonusFifteenLevelPassedController>();
+		Lay.At(passed, "nextLevelWithRewardedButton");
+		Lay.At(passed, "Background/White", typeof(Image));
+		for (int i = 1; i <= 3; i++) Lay.At(passed, "Stars/star" + i, typeof(Image));
+		manager.levelPassedPrefab = passed;
+
+		var over = Popup("BonusFifteenLevelGameOverPrefab", "levelText");
+		over.AddComponent<BonusFifteenLevelGameOverController>();
+		Lay.At(over, "videoAds");
+		manager.gameOverPrefab = over;
+	}
+}

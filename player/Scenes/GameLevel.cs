@@ -1,0 +1,79 @@
+// Bare layout standing in for the GameLevel scene and its prefabs: the level bar (goals, moves or time),
+// score and gold, the board, the Move/Thunderstorm/Magnet boost buttons, and LevelManager with
+// LevelBoardManager and Boost on one object with the block, goal and popup prefabs it is given.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	[Scene]
+	static void GameLevel() => LevelGame("Levels");
+
+	// Shared with DailyGame; back is the scene its back button returns to.
+	static void LevelGame(string back)
+	{
+		var canvas = Common();
+		Lay.At(canvas, "CenterGroup/levelBar/blockGrid");
+		Lay.Text(canvas, "CenterGroup/levelBar/levelText");
+		Lay.Text(canvas, "CenterGroup/levelBar/moveGroup/Text");
+		Lay.Text(canvas, "CenterGroup/levelBar/moveGroup/moveCount");
+		foreach (var name in new[] { "bestScore", "score", "gold" }) Lay.Text(canvas, "CenterGroup/ScoreGroup/" + name);
+		Lay.At(canvas, "CenterGroup/Buttons/RetryButton", typeof(RetryController));
+		Lay.At(canvas, "CenterGroup/Board");
+		Lay.At(canvas, "CenterGroup/BackButton", typeof(SceneTransition)).GetComponent<SceneTransition>().scene = back;
+
+		var manager = Lay.Root("LevelManager", typeof(LevelManager), typeof(LevelBoardManager), typeof(Boost));
+		var boost = manager.GetComponent<Boost>();
+		boost.boostGroup = Lay.At(canvas, "CenterGroup/Boosts");
+		foreach (var type in new[] { BoostType.Move, BoostType.Thunderstorm, BoostType.Magnet })
+		{
+			var button = Lay.At(boost.boostGroup, type.ToString(), typeof(BoostButton)).GetComponent<BoostButton>();
+			button.type = type;
+			button.boostManager = boost;
+			Lay.Text(button.gameObject, "goldText");
+			foreach (var path in new[] { "activeBackgrounds/border", "icon", "star" }) Lay.At(button.gameObject, path, typeof(Image));
+			if (type == BoostType.Move) Lay.Text(button.gameObject, "iconText");
+		}
+
+		var level = manager.GetComponent<LevelManager>();
+		for (int i = 1; i <= 5; i++)
+		{
+			var goal = Lay.Prefab("levelBlock" + i, typeof(Image));
+			Lay.Text(goal, "Text");
+			typeof(LevelManager).GetField("levelBlock" + i).SetValue(level, goal);
+		}
+		var passed = Popup("LevelPassedPrefab", "Text", "gold_row/gold");
+		passed.AddComponent<LevelPassedController>();
+		Lay.At(passed, "nextLevelWithRewardedButton");
+		Lay.At(passed, "Background/White");
+		for (int i = 1; i <= 3; i++) Lay.At(passed, "Stars/star" + i, typeof(Image));
+		level.levelPassedPrefab = passed;
+		var gameOver = Popup("LevelGameOverPrefab", "levelText");
+		gameOver.AddComponent<LevelGameOverController>();
+		Lay.At(gameOver, "videoAds");
+		level.gameOverPrefab = gameOver;
+		// The daily popups' button returns to Mods.
+		level.dailyPassedPrefab = Popup("DailyPassedPrefab", "gold_row/gold");
+		level.dailyGameOverPrefab = Popup("DailyGameOverPrefab", "levelText");
+		foreach (var popup in new[] { level.dailyPassedPrefab, level.dailyGameOverPrefab })
+			popup.AddComponent<SceneTransition>().scene = "Mods";
+
+		var board = manager.GetComponent<LevelBoardManager>();
+		foreach (int type in new[] { 1, 2, 3, 4, 5, 7, 8, 11, 12, 13 })
+			typeof(BoardManager).GetField("block" + type).SetValue(board, LevelBlockPrefab(type));
+	}
+
+	// A board block: the four link pieces BlockManager slides, its number, and the ice of iced blocks.
+	static GameObject LevelBlockPrefab(int type)
+	{
+		var block = Lay.Prefab("block" + type, typeof(BlockManager), typeof(AnimatedBlock)).GetComponent<BlockManager>();
+		block.type = type;
+		block.rightBlock = Lay.At(block.gameObject, "right", typeof(Image));
+		block.leftBlock = Lay.At(block.gameObject, "left", typeof(Image));
+		block.upBlock = Lay.At(block.gameObject, "up", typeof(Image));
+		block.downBlock = Lay.At(block.gameObject, "down", typeof(Image));
+		Lay.Text(block.gameObject, "Text");
+		if (type > 10) Lay.At(block.gameObject, "iced");
+		return block.gameObject;
+	}
+}
