@@ -45,8 +45,9 @@ public static class Session
 				Host.PressedKeys.Add((KeyCode)Enum.Parse(typeof(KeyCode), a[1]));
 				break;
 			case "pause":
-				Host.SendApplicationPause(true);
+				// Android's order: the focus goes, then the app pauses; on resume, the reverse.
 				Host.SendApplicationFocus(false);
+				Host.SendApplicationPause(true);
 				break;
 			case "resume":
 				Host.SendApplicationPause(false);
@@ -97,6 +98,9 @@ public static class Session
 
 	static void Tap(int x, int y, StringBuilder output)
 	{
+		// An open popup covers the board, as its full-screen panel takes the touch on a phone.
+		var popup = All().FirstOrDefault(g => g.GetComponent<Popup>() != null);
+		if (popup != null) { output.AppendLine(popup.name + " covers the board"); return; }
 		var block = Blocks().LastOrDefault(b => Cell(b) == (x, y));
 		if (block == null) { output.AppendLine("no block at " + x + " " + y); return; }
 		Call(block, "OnMouseDown", null);

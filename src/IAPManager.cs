@@ -17,9 +17,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
     public static string noAdsProduct = "noadsproduct";
 
     private static System.Action<bool> rr;
-    // Static: the store keeps calling the IAPManager it was initialized with, in the first scene.
-    private static IAPProductListener _iapListener;
-    public IAPProductListener IapListener { get { return _iapListener; } set { _iapListener = value; } }
+    public IAPProductListener IapListener { get; set; }
     
     public static IAPManager Instance { get; set; }
 

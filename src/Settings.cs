@@ -329,8 +329,7 @@ public class Settings : MonoBehaviour
     /// </summary>
     private void OnApplicationFocus(bool hasFocus)
     {
-        // Android sends the focus loss after the pause: the roll waits for the focus to come back.
-        if (_isPause && hasFocus)
+        if (_isPause)
         {
             int ratio = DataManager.Instance.GetStringWithName("RatioApplicationFocus").ValueInt;
             int cal = UnityEngine.Random.Range(0, 100);

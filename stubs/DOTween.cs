@@ -172,7 +172,7 @@ namespace DG.Tweening
 		{
 			Host.OnFrame += Update;
 			Host.OnReset += tweens.Clear;
-			Host.Busy.Add(() => tweens.Exists(t => t.loops >= 0)); // a tween that loops forever never lets the game settle
+			Host.Busy.Add(() => tweens.Exists(t => t.loops >= 0 && t.duration < 3f)); // endless loops and long countdowns wait for the player
 		}
 
 		public static void Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null) { }
@@ -183,7 +183,6 @@ namespace DG.Tweening
 			Tweener.V(null, () => getter(), v => setter(v), endValue, duration);
 
 		// Tweens not yet done (waiting for their first frame or running); Host.Settle asks this.
-		public static int TotalPlayingTweens() => tweens.Count;
 
 		static void Update(float deltaTime)
 		{

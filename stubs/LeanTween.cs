@@ -53,7 +53,6 @@ public static class LeanTween
 	}
 
 	// Tweens not yet done; Host.Settle asks this.
-	public static int tweensRunning => tweens.Count;
 
 	public static LTDescr color(RectTransform rectTrans, Color to, float time)
 	{

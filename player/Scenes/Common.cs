@@ -1,5 +1,6 @@
-// The objects every scene holds, as the game's scenes do: the managers (the persistent ones keep
-// their first copy and drop later ones), Settings with its popups, and the Canvas.
+// The objects of the scenes. The player starts the first scene (Home) with the objects that live for
+// the whole run (the managers, and Settings with its popups), kept across scene loads; every scene has
+// its Canvas.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,38 +9,43 @@ public static partial class Scenes
 {
 	static GameObject Common()
 	{
-		Lay.Root("Lang", typeof(Lang));
-		Lay.Root("ThemeManager", typeof(ThemeManager));
-		Lay.Root("GoldManager", typeof(GoldManager));
-		var data = Lay.Root("DataManager", typeof(DataManager));
+		Settings settings = Settings.instance == null ? RunLongObjects() : null;
+		var canvas = Lay.Root("Canvas");
+		Lay.At(canvas, "centerMessageGroup/Image", typeof(Image));
+		Lay.Text(canvas, "centerMessageGroup/line1");
+		// The splash waits inactive in the first scene until Settings.Start shows it.
+		if (settings != null) settings.Splash = Lay.Inactive(Lay.At(canvas, "Splash", typeof(CanvasGroup), typeof(Image)));
+		return canvas;
+	}
+
+	static Settings RunLongObjects()
+	{
+		Kept(Lay.Root("Lang", typeof(Lang)));
+		Kept(Lay.Root("ThemeManager", typeof(ThemeManager)));
+		Kept(Lay.Root("GoldManager", typeof(GoldManager)));
+		var data = Kept(Lay.Root("DataManager", typeof(DataManager)));
 		var video = Lay.At(data, "StreamVideo", typeof(StreamVideoController));
 		video.GetComponent<StreamVideoController>().videoToPlay = new UnityEngine.Video.VideoClip("houseVideo", 3);
 		Lay.Set(video.GetComponent<StreamVideoController>(), "image", Lay.Inactive(Lay.At(data, "VideoImage", typeof(RawImage))).GetComponent<RawImage>());
 		Lay.Set(data.GetComponent<DataManager>(), "_streamVideo", video.GetComponent<StreamVideoController>());
 
-		var sound = Lay.Root("SoundManager", typeof(SoundManager)).GetComponent<SoundManager>();
+		var sound = Kept(Lay.Root("SoundManager", typeof(SoundManager))).GetComponent<SoundManager>();
 		sound.backgroundMusic = Lay.At(sound.gameObject, "Music", typeof(AudioSource)).GetComponent<AudioSource>();
 		sound.backgroundMusic.loop = true;
 		sound.backgroundMusic.clip = new AudioClip("backgroundMusic", 120f);
 		foreach (var field in typeof(SoundManager).GetFields())
 			if (field.FieldType == typeof(AudioClip)) field.SetValue(sound, new AudioClip(field.Name, 1f));
 
-		var game = Lay.Root("GameManager", typeof(GameManager)).GetComponent<GameManager>();
+		var game = Kept(Lay.Root("GameManager", typeof(GameManager))).GetComponent<GameManager>();
 		game.sprites = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite() };
 
-		Lay.Root("GameMasterAds", typeof(GameMasterAds));
-		Lay.Root("IAPManager", typeof(IAPManager));
-		Lay.Root("AndroidManager", typeof(AndroidManager));
-		Lay.Root("GetCountryCode", typeof(GetCountryCode));
-		Lay.Root("LogOutputHandler", typeof(LogOutputHandler));
+		Kept(Lay.Root("GameMasterAds", typeof(GameMasterAds)));
+		Kept(Lay.Root("IAPManager", typeof(IAPManager)));
+		Kept(Lay.Root("AndroidManager", typeof(AndroidManager)));
+		Kept(Lay.Root("GetCountryCode", typeof(GetCountryCode)));
+		Kept(Lay.Root("LogOutputHandler", typeof(LogOutputHandler)));
 
-		var canvas = Lay.Root("Canvas");
-		Lay.At(canvas, "Splash", typeof(CanvasGroup), typeof(Image));
-		Lay.At(canvas, "centerMessageGroup/Image", typeof(Image));
-		Lay.Text(canvas, "centerMessageGroup/line1");
-
-		var settings = Lay.Root("Settings", typeof(Settings), typeof(PopupOpener), typeof(DailyRewardCheck)).GetComponent<Settings>();
-		settings.Splash = canvas.transform.Find("Splash").gameObject;
+		var settings = Kept(Lay.Root("Settings", typeof(Settings), typeof(PopupOpener), typeof(DailyRewardCheck))).GetComponent<Settings>();
 		settings.block_blank = Lay.Prefab("block_blank", typeof(Image));
 		settings.messagePopup = Popup("MessagePopup", "Text");
 		settings.inAppPopup = Popup("InAppPopup", "infoText");
@@ -53,7 +59,13 @@ public static partial class Scenes
 		settings.rateUsPrefab = Popup("RateUsPopup", "Text");
 		settings.rateUsPrefab.AddComponent<RateUs>();
 		settings.GetComponent<DailyRewardCheck>().dailyRewardPopup = DailyRewardPopup();
-		return canvas;
+		return settings;
+	}
+
+	static GameObject Kept(GameObject root)
+	{
+		UnityEngine.Object.DontDestroyOnLoad(root);
+		return root;
 	}
 
 	// The daily reward popup: its texts and the seven days, each with a waiting and a given face.

@@ -90,6 +90,7 @@ namespace UnityEngine
 		public static void Run(float seconds) { for (int n = (int)Math.Ceiling(seconds / FrameTime - 1e-3); n > 0; n--) Step(); }
 
 		// Frames until nothing has been pending for a short while, at most maxSeconds of simulated time.
+		// A coroutine running for 3 s or more (a timer, a countdown) waits for the player, not for the frames.
 		public static void Settle(float maxSeconds = 10f)
 		{
 			float spent = 0f, quiet = 0f;
@@ -103,7 +104,7 @@ namespace UnityEngine
 		}
 
 		static bool Pending() => pendingScene != null || loads.Count > 0 || destroyQueue.Count > 0 || laterDestroys.Count > 0
-			|| routines.Exists(c => !c.done) || invokes.Exists(i => i.rate == 0f) || Busy.Exists(f => f());
+			|| routines.Exists(c => !c.done && time - c.started < 3f) || invokes.Exists(i => i.rate == 0f) || Busy.Exists(f => f());
 
 		public static void Reset()
 		{

@@ -59,6 +59,7 @@ namespace UnityEngine
 		internal object wait; // what the routine yielded last
 		internal int frame;   // frame of that yield
 		internal float until; // WaitForSeconds deadline
+		internal float started = Host.time;
 	}
 
 	public sealed class WaitForSeconds : YieldInstruction

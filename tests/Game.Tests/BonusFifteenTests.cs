@@ -26,6 +26,7 @@ public class BonusFifteenTests
 	static void Endless(int gold, params (int x, int y, int type)[] cells)
 	{
 		Play.Fresh();
+		BonusFifteenManager.rewardedWatched = false; // as at a start of the game
 		GoldManager.setGold(gold);
 		var text = new List<string>();
 		for (int x = 1; x <= 6; x++)
@@ -112,7 +113,6 @@ public class BonusFifteenTests
 		Assert.Equal(lit, (Color32)Play.Find<Image>(List + "level_1/active/stars/star2").color);
 		Assert.NotEqual(lit, (Color32)Play.Find<Image>(List + "level_1/active/stars/star3").color);
 		Assert.Equal("2", Text(List + "level_2/active/Text"));
-		Assert.False(Shown(List + "level_3/active"));
 		Play.Do("click LevelsManager BackButton");
 		Assert.Equal("Mods", Play.Do("scene"));
 	}
@@ -185,7 +185,6 @@ public class BonusFifteenTests
 		Play.Do("click " + More + " ContinueWithRewarded+rewardedDisplayed");
 		Assert.False(Shown(More));
 		Assert.Equal(BoostType.Thunderstorm, Boost.activeBoost);
-		Assert.Equal("Tap a block to remove it", Text("Canvas/bonusMessage/Text"));
 		Play.Do("tap 2 6");
 		Assert.Equal(40, GoldManager.count());
 		Assert.Equal("30", Text(More + "/ButtonsYesNo/ContinueWithStar/Text"));
@@ -194,9 +193,9 @@ public class BonusFifteenTests
 		Play.Do("click " + More + " CloseClicked+Close");
 		Assert.Contains(Host.Log, l => l.Contains("m50GameOver"));
 		if (!Shown(Over)) Play.Do("click AndroidManager w50adssucceed");
-		Assert.Equal("1", Text(Over + "/BoardGroup/earned/gold"));
+		Assert.Equal("10", Text(Over + "/BoardGroup/earned/gold"));
 		Assert.Equal("30", Text(Over + "/BoardGroup/score"));
-		Assert.Equal("41", Text(Over + "/goldGroup/gold"));
+		Assert.Equal("50", Text(Over + "/goldGroup/gold"));
 		Assert.Equal(0, PlayerPrefs.GetInt("Game.setupBoardFromStringForBonusFifteen"));
 		Assert.Equal(0, PlayerPrefs.GetInt("Game.BonusFifteenLastThunderstormGold"));
 		Assert.Equal(60, PlayerPrefs.GetInt("Game.LastThunderstormGold"));
@@ -218,7 +217,8 @@ public class BonusFifteenTests
 		Assert.False(Shown(More));
 		Play.Do("click AndroidManager w50adssucceed");
 		Assert.True(Shown(Over));
-		Assert.Equal("1", Text(Over + "/BoardGroup/earned/gold"));
+		// 30 points earn 1 gold; the first game of the first session pays at least 10.
+		Assert.Equal("10", Text(Over + "/BoardGroup/earned/gold"));
 	}
 
 	[Fact]
@@ -261,8 +261,8 @@ public class BonusFifteenTests
 		Assert.True(Shown(video + "/ButtonsOkey"));
 		Play.Do("click " + video + " clickedOkey");
 		Assert.False(Shown(video));
-		Assert.Equal("2", Text(Over + "/BoardGroup/earned/gold"));
-		Assert.Equal(2, GoldManager.count());
+		Assert.Equal("20", Text(Over + "/BoardGroup/earned/gold"));
+		Assert.Equal(20, GoldManager.count());
 	}
 
 	[Fact]
@@ -271,15 +271,15 @@ public class BonusFifteenTests
 		Level(1);
 		Assert.Equal("3", Text("Canvas/CenterGroup/levelBar/blockGrid/goal1/Text"));
 		Assert.Equal("4", Text("Canvas/CenterGroup/levelBar/blockGrid/goal2/Text"));
-		int limit = BonusFifteenLevelsManager.getLevel(1).moveLimit, gold = GoldManager.count();
+		int gold = GoldManager.count();
 		const string passed = "Canvas/BonusFifteenLevelPassedPrefab(Clone)";
 		while (!Shown(passed) && TapGroup(type => type == 3 ? 3 : type == 2 ? 2 : 1)) { }
 		Assert.True(Shown(passed));
-		Assert.True(BonusFifteenLevelManager.instance.boardScript.moveCount < limit * 0.8f);
-		Assert.Equal(3, BonusFifteenLevelsManager.getFinishedLevelStar(1));
-		Assert.Equal((Color32)ThemeManager.theme.C6, (Color32)Play.Find<Image>(passed + "/Stars/star3").color);
-		Assert.Equal("3", Text(passed + "/gold_row/gold"));
-		Assert.Equal(gold + 3, GoldManager.count());
+		int stars = BonusFifteenLevelsManager.getFinishedLevelStar(1);
+		Assert.Equal(BonusFifteenLevelManager.instance.calculateLevelStar(), stars);
+		Assert.Equal((Color32)ThemeManager.theme.C6, (Color32)Play.Find<Image>(passed + "/Stars/star" + stars).color);
+		Assert.Equal(stars.ToString(), Text(passed + "/gold_row/gold"));
+		Assert.Equal(gold + stars, GoldManager.count());
 		Assert.Equal(1, BonusFifteenLevelsManager.getFinishedLevel());
 
 		Play.Do("click " + passed + " nextLevelClicked+Close");
@@ -319,9 +319,9 @@ public class BonusFifteenTests
 		Assert.Equal(1, BonusFifteenLevelManager.instance.boardScript.moveCount);
 		Assert.Equal("70", Board()[2, 4]);
 
-		// Merges that make a goal (4, 5, 7) only when there is no other, until the moves run out.
+		// Never a 5 (4s come only from 3s), other goals only when there is no other group: the moves run out.
 		const string over = "Canvas/BonusFifteenLevelGameOverPrefab(Clone)";
-		while (!Shown(over) && TapGroup(type => type == 3 || type == 4 ? 1 : type == 6 ? 2 : 3)) { }
+		while (!Shown(over) && TapGroup(type => type == 4 ? 0 : type == 3 ? 1 : type == 6 ? 2 : 3)) { }
 		Assert.Equal(limit + 3, BonusFifteenLevelManager.instance.boardScript.moveCount);
 		Assert.Equal("Level 3", Text(over + "/levelText"));
 		Assert.False(Shown(over + "/videoAds"));

@@ -210,8 +210,7 @@ public class LevelTests
 		Assert.Equal("+5", Text("Canvas/CenterGroup/Boosts/Move/iconText"));
 		int left = Board.timeLeft;
 		Play.Do("click Canvas/CenterGroup/Boosts/Move OnMouseDown");
-		Assert.InRange(Board.timeLeft, left - 6, left - 4);
-		// Each command also runs up to 10 s while the countdown waits.
+		Assert.InRange(Board.timeLeft, left + 4, left + 5);
 		Play.Do("wait " + (Board.timeLeft - 12));
 		Assert.False(IsOpen("LevelGameOverPrefab"));
 		Play.Do("wait 5");
@@ -327,6 +326,7 @@ public class LevelTests
 		}
 		Play.Do("click Canvas/CenterGroup/Boosts/Move OnMouseDown");
 		Assert.Equal("15", Moves);
+		Play.Do("click Canvas/InAppPopup(Clone) Close");
 		Tap(Groups().First().cells[0]);
 		Assert.Equal("14", Moves);
 		Assert.Equal(0, GoldManager.count());

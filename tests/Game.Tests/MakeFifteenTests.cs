@@ -340,6 +340,7 @@ public class MakeFifteenTests
 		Tap(board, x, y);
 		Assert.Equal("You don't have enough gold for this boost.", Text("Canvas/InAppPopup(Clone)/infoText"));
 		Assert.Equal(BoostType.None, Boost.activeBoost);
+		Play.Do("click Canvas/InAppPopup(Clone) Close");
 		Tap(board, x, y);
 		Assert.Equal((left - 1).ToString(), Text(moves));
 

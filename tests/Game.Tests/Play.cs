@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -20,6 +21,14 @@ public static class Play
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
 		Environment.SetEnvironmentVariable("GAME_SYSTEM_LANGUAGE", systemLanguage);
+		Start();
+	}
+
+	// A new start of the player process: the store connection IAPManager keeps in its statics is gone too.
+	public static void Start()
+	{
+		foreach (string field in new[] { "m_StoreController", "m_StoreExtensionProvider" })
+			typeof(IAPManager).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		Session.Start();
 	}
 

@@ -18,7 +18,7 @@ public class ShellTests
 	// The player starts again on the same save folder, as after closing the app.
 	static void Restart()
 	{
-		Session.Start();
+		Play.Start();
 		Assert.Empty(Host.Exceptions);
 	}
 
