@@ -15,8 +15,8 @@ public static partial class Scenes
 		Lay.At(tutorial, "Image", typeof(Image));
 		var root = BfGame(canvas, typeof(BonusFifteenManager), typeof(BonusFifteenBoardManager));
 		var boost = root.GetComponent<Boost>();
-		BfBoost(boost.boostGroup, "Thunderstorm", BoostType.Thunderstorm, boost);
-		BfBlocks(root.GetComponent<BonusFifteenBoardManager>());
+		Boosts(boost, BoostType.Thunderstorm);
+		NumberBlocks(root.GetComponent<BonusFifteenBoardManager>());
 		var manager = root.GetComponent<BonusFifteenManager>();
 
 		var over = Popup("BonusFifteenGameOverPopup", "BoardGroup/earned/gold", "BoardGroup/score", "goldGroup/gold", "BetterThan/Text");
@@ -27,7 +27,7 @@ public static partial class Scenes
 		Lay.At(over, "RetryButton", typeof(RetryController));
 		for (int x = 1; x <= 6; x++)
 			for (int y = 1; y <= 6; y++)
-				BfBlock(Lay.At(over, "BoardGroup/BoardImage/block_" + x + y), 0);
+				Block(Lay.At(over, "BoardGroup/BoardImage/block_" + x + y), 0);
 		manager.gameOverPrefab = over;
 
 		var more = Popup("RewardedContinuePopup", "countDown");

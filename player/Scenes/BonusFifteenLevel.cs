@@ -13,10 +13,9 @@ public static partial class Scenes
 		Lay.Text(canvas, "CenterGroup/levelBar/moveGroup/moveCount");
 		var root = BfGame(canvas, typeof(BonusFifteenLevelManager), typeof(BonusFifteenLevelBoardManager));
 		var boost = root.GetComponent<Boost>();
-		BfBoost(boost.boostGroup, "Thunderstorm", BoostType.Thunderstorm, boost);
-		BfBoost(boost.boostGroup, "Move", BoostType.Move, boost);
+		Boosts(boost, BoostType.Thunderstorm, BoostType.Move);
 		var board = root.GetComponent<BonusFifteenLevelBoardManager>();
-		BfBlocks(board);
+		NumberBlocks(board);
 		board.mblock70 = Lay.Prefab("mblock70", typeof(BlockManager), typeof(Image));
 		board.mblock70.GetComponent<BlockManager>().type = 70;
 		board.mblock80 = Lay.Prefab("mblock80", typeof(BlockManager), typeof(Image));

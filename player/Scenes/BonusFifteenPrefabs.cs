@@ -1,44 +1,9 @@
-// Bare layouts shared by the Bonus Fifteen scenes: number blocks, boost buttons, score texts, popups.
+// Bare layouts shared by the Bonus Fifteen scenes: score texts, the pause popup, the sliding message.
 using UnityEngine;
 using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	// A number block (mblockN): the four side images a BlockManager slides and colours, and its number Text.
-	static GameObject BfBlock(GameObject g, int type)
-	{
-		var block = g.GetComponent<BlockManager>() ?? g.AddComponent<BlockManager>();
-		g.AddComponent<AnimatedBlock>();
-		block.type = type;
-		block.upBlock = Lay.At(g, "upBlock", typeof(Image));
-		block.downBlock = Lay.At(g, "downBlock", typeof(Image));
-		block.leftBlock = Lay.At(g, "leftBlock", typeof(Image));
-		block.rightBlock = Lay.At(g, "rightBlock", typeof(Image));
-		Lay.Text(g, "Text");
-		return g;
-	}
-
-	// mblock1..12 of a board script, each prefab's BlockManager.type set to its number.
-	static void BfBlocks(Component board)
-	{
-		for (int i = 1; i <= 12; i++)
-			Lay.Set(board, "mblock" + i, BfBlock(Lay.Prefab("mblock" + i), i));
-	}
-
-	static BoostButton BfBoost(GameObject group, string name, BoostType type, Boost boost)
-	{
-		var g = Lay.At(group, name, typeof(BoostButton));
-		Lay.Text(g, "goldText");
-		Lay.At(g, "activeBackgrounds/border", typeof(Image));
-		Lay.At(g, "icon", typeof(Image));
-		Lay.At(g, "star", typeof(Image));
-		if (type == BoostType.Move) Lay.Text(g, "iconText");
-		var button = g.GetComponent<BoostButton>();
-		button.type = type;
-		button.boostManager = boost;
-		return button;
-	}
-
 	// What both Bonus Fifteen games find on their canvas: board, score texts, pause button with its popup,
 	// the boost group and the sliding message; the manager object with its board script and Boost.
 	static GameObject BfGame(GameObject canvas, params System.Type[] manager)

@@ -83,6 +83,44 @@ public static partial class Scenes
 		return popup;
 	}
 
+	// A board block: BlockManager of its type with the four link Images it slides and colours, its number
+	// Text, and the ice of an iced block (types above 10).
+	static GameObject Block(GameObject block, int type)
+	{
+		var manager = block.AddComponent<BlockManager>();
+		block.AddComponent<AnimatedBlock>();
+		manager.type = type;
+		manager.textObject = Lay.Text(block, "Text");
+		manager.rightBlock = Lay.At(block, "rightBlock", typeof(Image));
+		manager.leftBlock = Lay.At(block, "leftBlock", typeof(Image));
+		manager.upBlock = Lay.At(block, "upBlock", typeof(Image));
+		manager.downBlock = Lay.At(block, "downBlock", typeof(Image));
+		if (type > 10) Lay.At(block, "iced");
+		return block;
+	}
+
+	// mblock1..12 of a fifteen board script, each prefab's BlockManager.type set to its number.
+	static void NumberBlocks(Component board)
+	{
+		for (int type = 1; type <= 12; type++)
+			Lay.Set(board, "mblock" + type, Block(Lay.Prefab("mblock" + type, typeof(Image)), type));
+	}
+
+	// The boost buttons under the Boost's group, named by their type, with what BoostButton finds.
+	static void Boosts(Boost boost, params BoostType[] types)
+	{
+		foreach (var type in types)
+		{
+			var button = Lay.At(boost.boostGroup, type.ToString(), typeof(BoostButton)).GetComponent<BoostButton>();
+			button.type = type;
+			button.boostManager = boost;
+			Lay.Text(button.gameObject, "goldText");
+			foreach (var path in new[] { "activeBackgrounds/border", "icon", "star" })
+				Lay.At(button.gameObject, path, typeof(Image));
+			if (type == BoostType.Move) Lay.Text(button.gameObject, "iconText");
+		}
+	}
+
 	// A popup prefab: a Popup with the Texts its code writes to.
 	static GameObject Popup(string name, params string[] texts)
 	{

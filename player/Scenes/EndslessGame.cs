@@ -26,17 +26,12 @@ public static partial class Scenes
 		var boost = game.GetComponent<Boost>();
 		boost.boostGroup = Lay.At(canvas, "BottomGroup/BoostGroup");
 		Lay.At(boost.boostGroup, "background");
-		var thunderstorm = Lay.At(boost.boostGroup, "Thunderstorm", typeof(BoostButton)).GetComponent<BoostButton>();
-		thunderstorm.type = BoostType.Thunderstorm;
-		thunderstorm.boostManager = boost;
-		Lay.Text(thunderstorm.gameObject, "goldText");
-		foreach (var path in new[] { "activeBackgrounds/border", "icon", "star" })
-			Lay.At(thunderstorm.gameObject, path, typeof(Image));
+		Boosts(boost, BoostType.Thunderstorm);
 
 		var board = game.GetComponent<EndlessBoardManager>();
 		foreach (var field in typeof(BoardManager).GetFields())
 			if (field.FieldType == typeof(GameObject) && field.Name.StartsWith("block"))
-				field.SetValue(board, EndlessBlock(Lay.Prefab(field.Name), int.Parse(field.Name.Substring(5))));
+				field.SetValue(board, Block(Lay.Prefab(field.Name), int.Parse(field.Name.Substring(5))));
 
 		var goal = Lay.At(canvas, "CenterGroup/GoalBar", typeof(GoalManager)).GetComponent<GoalManager>();
 		goal.particles = Lay.Inactive(Lay.At(goal.gameObject, "particles"));
@@ -85,29 +80,7 @@ public static partial class Scenes
 		Lay.At(over, "RetryButton", typeof(RetryController));
 		for (int x = 1; x <= 6; x++)
 			for (int y = 1; y <= 6; y++)
-				EndlessBlock(Lay.At(over, "BoardGroup/BoardImage/block_" + x + y), 0);
+				Block(Lay.At(over, "BoardGroup/BoardImage/block_" + x + y), 0);
 		manager.gameOverPrefab = over;
-	}
-
-	// A block: BlockManager of its type with its number Text and four link Images in its colour.
-	static GameObject EndlessBlock(GameObject block, int type)
-	{
-		var manager = block.AddComponent<BlockManager>();
-		block.AddComponent<AnimatedBlock>();
-		manager.type = type;
-		manager.textObject = Lay.Text(block, "Text");
-		manager.rightBlock = EndlessLink(block, "rightBlock", type);
-		manager.leftBlock = EndlessLink(block, "leftBlock", type);
-		manager.upBlock = EndlessLink(block, "upBlock", type);
-		manager.downBlock = EndlessLink(block, "downBlock", type);
-		if (type > 10) Lay.At(block, "iced");
-		return block;
-	}
-
-	static GameObject EndlessLink(GameObject block, string name, int type)
-	{
-		var link = Lay.At(block, name, typeof(Image));
-		link.tag = "B" + type;
-		return link;
 	}
 }

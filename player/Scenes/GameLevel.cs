@@ -25,15 +25,7 @@ public static partial class Scenes
 		var manager = Lay.Root("LevelManager", typeof(LevelManager), typeof(LevelBoardManager), typeof(Boost));
 		var boost = manager.GetComponent<Boost>();
 		boost.boostGroup = Lay.At(canvas, "CenterGroup/Boosts");
-		foreach (var type in new[] { BoostType.Move, BoostType.Thunderstorm, BoostType.Magnet })
-		{
-			var button = Lay.At(boost.boostGroup, type.ToString(), typeof(BoostButton)).GetComponent<BoostButton>();
-			button.type = type;
-			button.boostManager = boost;
-			Lay.Text(button.gameObject, "goldText");
-			foreach (var path in new[] { "activeBackgrounds/border", "icon", "star" }) Lay.At(button.gameObject, path, typeof(Image));
-			if (type == BoostType.Move) Lay.Text(button.gameObject, "iconText");
-		}
+		Boosts(boost, BoostType.Move, BoostType.Thunderstorm, BoostType.Magnet);
 
 		var level = manager.GetComponent<LevelManager>();
 		for (int i = 1; i <= 5; i++)
@@ -60,20 +52,6 @@ public static partial class Scenes
 
 		var board = manager.GetComponent<LevelBoardManager>();
 		foreach (int type in new[] { 1, 2, 3, 4, 5, 7, 8, 11, 12, 13 })
-			typeof(BoardManager).GetField("block" + type).SetValue(board, LevelBlockPrefab(type));
-	}
-
-	// A board block: the four link pieces BlockManager slides, its number, and the ice of iced blocks.
-	static GameObject LevelBlockPrefab(int type)
-	{
-		var block = Lay.Prefab("block" + type, typeof(BlockManager), typeof(AnimatedBlock)).GetComponent<BlockManager>();
-		block.type = type;
-		block.rightBlock = Lay.At(block.gameObject, "right", typeof(Image));
-		block.leftBlock = Lay.At(block.gameObject, "left", typeof(Image));
-		block.upBlock = Lay.At(block.gameObject, "up", typeof(Image));
-		block.downBlock = Lay.At(block.gameObject, "down", typeof(Image));
-		Lay.Text(block.gameObject, "Text");
-		if (type > 10) Lay.At(block.gameObject, "iced");
-		return block.gameObject;
+			typeof(BoardManager).GetField("block" + type).SetValue(board, Block(Lay.Prefab("block" + type), type));
 	}
 }

@@ -19,8 +19,8 @@ public static partial class Scenes
 		var manager = root.GetComponent<MakeFifteenManager>();
 		var boost = root.GetComponent<Boost>();
 		boost.boostGroup = Lay.At(canvas, "BottomGroup/Boosts");
-		MFBoost(boost.boostGroup, "Thunderstorm", BoostType.Thunderstorm, boost);
-		MFBlocks(root.GetComponent<MakeFifteenBoardManager>());
+		Boosts(boost, BoostType.Thunderstorm);
+		NumberBlocks(root.GetComponent<MakeFifteenBoardManager>());
 		manager.bonusMessageObject = canvas.transform.Find("bonusMessage").gameObject;
 
 		// Continue popup: its buttons send ContinueGame or ContinueCanceled to MakeFifteenManager and close it.
@@ -36,7 +36,7 @@ public static partial class Scenes
 		Lay.At(over, "RetryButton", typeof(RetryController));
 		for (int x = 1; x <= 5; x++)
 			for (int y = 1; y <= 5; y++)
-				MFBlock("block_" + x + y, 0, Lay.At(over, "BoardGroup/BoardImage"));
+				Block(Lay.At(over, "BoardGroup/BoardImage/block_" + x + y, typeof(Image)), 0);
 		manager.gameOverPrefab = over;
 
 		manager.makeFifteenCompletedPopup = Popup("MakeFifteenCompletedPopup");

@@ -18,9 +18,8 @@ public static partial class Scenes
 		var board = root.GetComponent<MakeFifteenLevelBoardManager>();
 		var boost = root.GetComponent<Boost>();
 		boost.boostGroup = Lay.At(canvas, "BottomGroup/Boosts");
-		MFBoost(boost.boostGroup, "Thunderstorm", BoostType.Thunderstorm, boost);
-		Lay.Text(MFBoost(boost.boostGroup, "Move", BoostType.Move, boost).gameObject, "iconText");
-		MFBlocks(board);
+		Boosts(boost, BoostType.Thunderstorm, BoostType.Move);
+		NumberBlocks(board);
 		// Wall and empty cells: tapped like blocks, never joined, no number.
 		board.mblock70 = Lay.Prefab("mblock70", typeof(Image), typeof(BlockManager));
 		board.mblock80 = Lay.Prefab("mblock80", typeof(BlockManager));
