@@ -23,7 +23,7 @@ public class BonusFifteenLevelsManager : MonoBehaviour {
     public GameObject lockedGroup;
 
     static BonusFifteenLevelsManager () {
-        LevelsLoader.LoadBonusFifteenLevels (levels);
+        LevelsLoader.LoadFifteenLevels ("bonus_fifteen_levels", levels);
     }
 
     private void Awake () {

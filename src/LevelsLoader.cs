@@ -50,11 +50,14 @@ public static class LevelsLoader
 		}
 	}
 
-	public static void LoadBonusFifteenLevels(Dictionary<int, BonusFifteenLevel> levels)
+	/// <summary>
+	/// BonusFifteenLevel and MakeFifteenLevel have the same fields.
+	/// </summary>
+	public static void LoadFifteenLevels<T>(string name, Dictionary<int, T> levels) where T : new()
 	{
-		foreach (JsonElement row in Read("bonus_fifteen_levels").EnumerateArray())
+		foreach (JsonElement row in Read(name).EnumerateArray())
 		{
-			BonusFifteenLevel level = new BonusFifteenLevel();
+			dynamic level = new T();
 			int[] goals = Goals(row);
 			level.level = levels.Count + 1;
 			level.rows = row.GetProperty("rows").GetInt32();
@@ -67,28 +70,7 @@ public static class LevelsLoader
 			level.goal5 = goals[4];
 			level.wall = Cells(row, "wall");
 			level.empty = Cells(row, "empty");
-			levels.Add(level.level, level);
-		}
-	}
-
-	public static void LoadMakeFifteenLevels(Dictionary<int, MakeFifteenLevel> levels)
-	{
-		foreach (JsonElement row in Read("make_fifteen_levels").EnumerateArray())
-		{
-			MakeFifteenLevel level = new MakeFifteenLevel();
-			int[] goals = Goals(row);
-			level.level = levels.Count + 1;
-			level.rows = row.GetProperty("rows").GetInt32();
-			level.columns = row.GetProperty("columns").GetInt32();
-			level.moveLimit = row.GetProperty("moveLimit").GetInt32();
-			level.goal1 = goals[0];
-			level.goal2 = goals[1];
-			level.goal3 = goals[2];
-			level.goal4 = goals[3];
-			level.goal5 = goals[4];
-			level.wall = Cells(row, "wall");
-			level.empty = Cells(row, "empty");
-			levels.Add(level.level, level);
+			levels.Add(levels.Count + 1, (T)level);
 		}
 	}
 

@@ -20,7 +20,7 @@ public class MakeFifteenLevelsManager : MonoBehaviour {
     public GameObject lockedGroup;
 
     static MakeFifteenLevelsManager () {
-        LevelsLoader.LoadMakeFifteenLevels (levels);
+        LevelsLoader.LoadFifteenLevels ("make_fifteen_levels", levels);
     }
 
     private void Awake () {
