@@ -200,9 +200,9 @@ public class EndlessManager : MonoBehaviour {
 	}
 	
 	public IEnumerator GameOver() {
-    // With enough gold for a thunderstorm the player is offered a paid continue; otherwise the
-    // rewarded-video popup is shown.
-    if (GoldManager.count() >= instance.boost.getBoostGold(BoostType.Thunderstorm)) {
+    // With enough gold for a thunderstorm, and its button shown, the player is offered a paid
+    // continue; otherwise the rewarded-video popup is shown.
+    if (boost.boostGroup.activeInHierarchy && GoldManager.count() >= instance.boost.getBoostGold(BoostType.Thunderstorm)) {
         Debug.Log("xingxingzongshu:" + GoldManager.count());
         Debug.Log("daojusuoxuxingxingzongshu:" + instance.boost.getBoostGold(BoostType.Thunderstorm));
         Debug.Log("gou!gou!gou!gou!gou!gou!");

@@ -9,6 +9,8 @@ public class HomeScene : MonoBehaviour
 	[SerializeField] private GameObject _loading;
 
 	private void Awake() {
+		ThemeManager.instance.ApplyActiveTheme();
+
 		GameObject.Find("Canvas/CenterGroup/StatsGroup/classicBestScore").GetComponent<Text>().text = PlayerPrefs.GetInt("Game.bestScoreEndless").ToString();
 
 		updateGoldText();

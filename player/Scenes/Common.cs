@@ -26,7 +26,7 @@ public static partial class Scenes
 		var data = Kept(Lay.Root("DataManager", typeof(DataManager)));
 		var video = Lay.At(data, "StreamVideo", typeof(StreamVideoController));
 		video.GetComponent<StreamVideoController>().videoToPlay = new UnityEngine.Video.VideoClip("houseVideo", 3);
-		Lay.Set(video.GetComponent<StreamVideoController>(), "image", Lay.Inactive(Lay.At(data, "VideoImage", typeof(RawImage))).GetComponent<RawImage>());
+		Lay.Set(video.GetComponent<StreamVideoController>(), "image", Lay.Inactive(Lay.At(video, "VideoImage", typeof(RawImage))).GetComponent<RawImage>());
 		Lay.Set(data.GetComponent<DataManager>(), "_streamVideo", video.GetComponent<StreamVideoController>());
 
 		var sound = Kept(Lay.Root("SoundManager", typeof(SoundManager))).GetComponent<SoundManager>();

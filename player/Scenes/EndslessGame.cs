@@ -50,6 +50,8 @@ public static partial class Scenes
 		var pause = Popup("SettingsPopup");
 		Lay.At(pause, "HomeButton", typeof(SceneTransition)).GetComponent<SceneTransition>().scene = "Home";
 		Lay.At(canvas, "CenterGroup/Buttons/PauseButton", typeof(PopupOpener)).GetComponent<PopupOpener>().popupPrefab = pause;
+		// The quit button asks before leaving for Home (Settings' quit popup).
+		Lay.At(canvas, "CenterGroup/Buttons/QuitButton", typeof(PopupOpener)).GetComponent<PopupOpener>().popupPrefab = Settings.instance.onQuitPopup;
 		// The goals button opens the goal list: the goal to claim and the next one.
 		var goals = Popup("GoalsPopup");
 		var goalGroup = goals.AddComponent<GoalGroupManager>();

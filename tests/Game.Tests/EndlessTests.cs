@@ -218,6 +218,16 @@ public class EndlessTests
 		Assert.StartsWith("2 3 2 3 2 ", Column(3));
 	}
 
+	// Before the Thunderstorm bar is shown there is no paid continue, whatever the gold.
+	[Fact]
+	public void WithoutTheBoostBarTheGameOverGoesToTheRewardedPopup()
+	{
+		Enter(Over, 20, "Game.thunderstormModeStatus=0");
+		Play.Do("tap 1 4");
+		Assert.Null(GameObject.Find(Continue));
+		Assert.NotNull(GameObject.Find("Canvas/RewardedVideoPopup(Clone)"));
+	}
+
 	[Fact]
 	public void DecliningTheContinueLeadsToTheRewardedPopup()
 	{

@@ -138,7 +138,7 @@ public class MakeFifteenTests
 		var board = Endless();
 		var tutorial = GameObject.Find("Canvas/BottomGroup/makeFifteenTutorialText");
 		Assert.Equal(0f, tutorial.transform.localPosition.x);
-		Assert.StartsWith("Tap", Text("Canvas/BottomGroup/makeFifteenTutorialText/Text"));
+		Assert.EndsWith("Can you make " + MakeFifteenManager.limit + "?", Text("Canvas/BottomGroup/makeFifteenTutorialText/Text"));
 		for (int move = 1; move <= 4; move++)
 		{
 			Assert.Equal(1, PlayerPrefs.GetInt("MakeFifteenTutorialMode"));

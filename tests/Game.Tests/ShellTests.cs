@@ -104,6 +104,7 @@ public class ShellTests
 	{
 		Play.Fresh();
 		Assert.Equal(ThemeName.Dark, ThemeManager.instance.getActiveTheme());
+		Assert.Equal(new Color32(0x1E, 0x22, 0x28, 255), (Color32)Play.Find<Image>("Canvas/Background").color);
 		Click("Canvas/CenterGroup/TopGroup/SettingsButton", "OpenPopup");
 		Click(SettingsPopup + "/DarkThemeSwitch", "DarkThemeSwitch", "0");
 		var classicA1 = new Color32(0xF4, 0xF1, 0xEA, 255);
@@ -111,8 +112,6 @@ public class ShellTests
 
 		Restart();
 		Assert.Equal(ThemeName.Classic, ThemeManager.instance.getActiveTheme());
-		Assert.Equal(Color.white, Play.Find<Image>("Canvas/Background").color);   // Home applies no theme on load
-		ThemeManager.instance.ApplyActiveTheme();
 		Assert.Equal(classicA1, (Color32)Play.Find<Image>("Canvas/Background").color);
 		Assert.Equal(classicA1, ThemeManager.theme.A1);
 	}
@@ -237,6 +236,9 @@ public class ShellTests
 		Play.Do("pause");
 		Play.Do("resume");
 		Assert.True(Logged("AppLovin.ShowInterstitial"));
+		Play.Do("pause");
+		Play.Do("resume");
+		Assert.True(Logged("AudienceNetwork.InterstitialAd.Show"));
 
 		SetRow("RatioApplicationFocus", 0);
 		MoveFirstSessionBack(3);
@@ -312,12 +314,12 @@ public class ShellTests
 		Click("AndroidManager", "mexitGameSucceed");
 		Assert.True(Logged("Application.Quit"));
 
-		Settings.instance.OpenPrefab(Settings.instance.onQuitPopup);
+		Click("Canvas", "PlayEndlessMode");
+		Click("Canvas/CenterGroup/Buttons/QuitButton", "OpenPopup");
 		Click("Canvas/OnQuitPopup(Clone)", "StayClicked");
 		Assert.Null(GameObject.Find("Canvas/OnQuitPopup(Clone)"));
-		Click("Canvas/CenterGroup/ModsButton", "PerformTransition");
-		Assert.Equal("Mods", Play.Do("scene"));
-		Settings.instance.OpenPrefab(Settings.instance.onQuitPopup);
+		Assert.Equal("EndslessGame", Play.Do("scene"));
+		Click("Canvas/CenterGroup/Buttons/QuitButton", "OpenPopup");
 		Play.Find<OnQuitPopupController>("Canvas/OnQuitPopup(Clone)").QuitClicked();
 		Host.Run(0.5f);
 		Assert.True(Play.Find<Image>("Transition").color.a is > 0f and < 1f);
@@ -331,10 +333,13 @@ public class ShellTests
 		Play.Fresh();
 		SetRow("VideoAds", 100);
 		Click("DataManager", "InitVideoAds");
-		Assert.True(GameObject.Find("DataManager/VideoImage").activeSelf);
+		var image = GameObject.Find("DataManager/StreamVideo/VideoImage");
+		Assert.True(image.activeInHierarchy);
 		Assert.True(Logged("Done Playing Video"));
 		Click("DataManager", "OnClickReference");
 		Assert.True(Logged("Application.OpenURL market://details?id=com.example.housegame1"));
+		Click("DataManager/StreamVideo", "Close");
+		Assert.False(image.activeInHierarchy);
 
 		Debug.LogWarning("Stale touch detected!");
 		var handler = GameObject.Find("LogOutputHandler").GetComponent<LogOutputHandler>();
