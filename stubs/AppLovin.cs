@@ -36,17 +36,11 @@ public static class AppLovin
 
 	static void Send(params string[] events)
 	{
-		Action<float> h = null;
-		Action r = null;
-		h = dt =>
+		Host.NextFrame(() =>
 		{
-			r();
 			var go = GameObject.Find(listener);
 			foreach (var ev in events)
 				if (go) go.SendMessage("onAppLovinEventReceived", ev);
-		};
-		r = () => { Host.OnFrame -= h; Host.OnReset -= r; };
-		Host.OnFrame += h;
-		Host.OnReset += r;
+		});
 	}
 }

@@ -16,20 +16,10 @@ namespace AudienceNetwork
 
 		public AdView(string placementId, AdSize size) { this.placementId = placementId; }
 		public void Register(GameObject gameObject) { }
-		public void LoadAd() { NextFrame(() => AdViewDidLoad?.Invoke()); }
+		public void LoadAd() { Host.NextFrame(() => AdViewDidLoad?.Invoke()); }
 		public bool Show(AdPosition position) { Debug.Log("AudienceNetwork.AdView.Show " + placementId + " " + position); return true; }
 		public void Dispose() { Debug.Log("AudienceNetwork.AdView.Dispose " + placementId); }
 		public static implicit operator bool(AdView obj) { return !ReferenceEquals(obj, null); }
-
-		internal static void NextFrame(Action a)
-		{
-			Action<float> h = null;
-			Action r = null;
-			h = dt => { r(); a(); };
-			r = () => { Host.OnFrame -= h; Host.OnReset -= r; };
-			Host.OnFrame += h;
-			Host.OnReset += r;
-		}
 	}
 
 	public sealed class InterstitialAd : IDisposable
@@ -40,12 +30,12 @@ namespace AudienceNetwork
 
 		public InterstitialAd(string placementId) { this.placementId = placementId; }
 		public void Register(GameObject gameObject) { }
-		public void LoadAd() { AdView.NextFrame(() => InterstitialAdDidLoad?.Invoke()); }
+		public void LoadAd() { Host.NextFrame(() => InterstitialAdDidLoad?.Invoke()); }
 
 		public bool Show()
 		{
 			Debug.Log("AudienceNetwork.InterstitialAd.Show " + placementId);
-			AdView.NextFrame(() => InterstitialAdDidClose?.Invoke());
+			Host.NextFrame(() => InterstitialAdDidClose?.Invoke());
 			return true;
 		}
 

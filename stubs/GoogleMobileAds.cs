@@ -37,7 +37,7 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<EventArgs> OnAdLoaded, OnAdClosed;
 
 		protected Ad(string adUnitId) { this.adUnitId = adUnitId; }
-		public void LoadAd(AdRequest request) { NextFrame(() => { loaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }); }
+		public void LoadAd(AdRequest request) { Host.NextFrame(() => { loaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }); }
 		public bool IsLoaded() { return loaded; }
 		public void Destroy() { Debug.Log("AdMob " + GetType().Name + ".Destroy " + adUnitId); }
 
@@ -45,20 +45,10 @@ namespace GoogleMobileAds.Api
 		{
 			Debug.Log("AdMob " + GetType().Name + ".Show " + adUnitId);
 			loaded = false;
-			NextFrame(() => { Earned(); OnAdClosed?.Invoke(this, EventArgs.Empty); });
+			Host.NextFrame(() => { Earned(); OnAdClosed?.Invoke(this, EventArgs.Empty); });
 		}
 
 		protected virtual void Earned() { }
-
-		static void NextFrame(Action a)
-		{
-			Action<float> h = null;
-			Action r = null;
-			h = dt => { r(); a(); };
-			r = () => { Host.OnFrame -= h; Host.OnReset -= r; };
-			Host.OnFrame += h;
-			Host.OnReset += r;
-		}
 	}
 
 	public class BannerView : Ad

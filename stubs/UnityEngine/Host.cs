@@ -122,6 +122,17 @@ namespace UnityEngine
 			Log.Clear();
 		}
 
+		// Runs a once on the next frame, unless Reset comes first (the ad stand-ins' answers).
+		public static void NextFrame(Action a)
+		{
+			Action<float> h = null;
+			Action r = null;
+			h = dt => { r(); a(); };
+			r = () => { OnFrame -= h; OnReset -= r; };
+			OnFrame += h;
+			OnReset += r;
+		}
+
 		public static void SendApplicationPause(bool paused) => Broadcast("OnApplicationPause", paused);
 		public static void SendApplicationFocus(bool focus) => Broadcast("OnApplicationFocus", focus);
 		static void Broadcast(string name, bool value)
