@@ -25,12 +25,7 @@ public static partial class Scenes
 		manager.levelBlock = Lay.Prefab("levelBlock", typeof(Image));
 		Lay.Text(manager.levelBlock, "Text");
 
-		var passed = Popup("BonusFifteenLevelPassedPrefab", "Text", "gold_row/gold");
-		passed.AddComponent<BonusFifteenLevelPassedController>();
-		Lay.At(passed, "nextLevelWithRewardedButton");
-		Lay.At(passed, "Background/White", typeof(Image));
-		for (int i = 1; i <= 3; i++) Lay.At(passed, "Stars/star" + i, typeof(Image));
-		manager.levelPassedPrefab = passed;
+		manager.levelPassedPrefab = LevelPopup("BonusFifteenLevelPassedPrefab", typeof(BonusFifteenLevelPassedController), "Text", "gold_row/gold");
 
 		var over = Popup("BonusFifteenLevelGameOverPrefab", "levelText");
 		over.AddComponent<BonusFifteenLevelGameOverController>();

@@ -128,4 +128,15 @@ public static partial class Scenes
 		foreach (var path in texts) Lay.Text(popup, path);
 		return popup;
 	}
+
+	// A level popup: its controller, the stars, the hidden rewarded button and the panel it resizes.
+	static GameObject LevelPopup(string name, System.Type controller, params string[] texts)
+	{
+		var popup = Popup(name, texts);
+		popup.AddComponent(controller);
+		for (int star = 1; star <= 3; star++) Lay.At(popup, "Stars/star" + star, typeof(Image));
+		Lay.At(popup, "nextLevelWithRewardedButton");
+		Lay.At(popup, "Background/White", typeof(Image));
+		return popup;
+	}
 }

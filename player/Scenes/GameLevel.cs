@@ -34,12 +34,7 @@ public static partial class Scenes
 			Lay.Text(goal, "Text");
 			typeof(LevelManager).GetField("levelBlock" + i).SetValue(level, goal);
 		}
-		var passed = Popup("LevelPassedPrefab", "Text", "gold_row/gold");
-		passed.AddComponent<LevelPassedController>();
-		Lay.At(passed, "nextLevelWithRewardedButton");
-		Lay.At(passed, "Background/White");
-		for (int i = 1; i <= 3; i++) Lay.At(passed, "Stars/star" + i, typeof(Image));
-		level.levelPassedPrefab = passed;
+		level.levelPassedPrefab = LevelPopup("LevelPassedPrefab", typeof(LevelPassedController), "Text", "gold_row/gold");
 		var gameOver = Popup("LevelGameOverPrefab", "levelText");
 		gameOver.AddComponent<LevelGameOverController>();
 		Lay.At(gameOver, "videoAds");

@@ -29,19 +29,8 @@ public static partial class Scenes
 
 		manager.levelBlock = Lay.Prefab("levelBlock", typeof(Image));
 		Lay.Text(manager.levelBlock, "Text");
-		manager.levelPassedPrefab = MFLevelPopup("MakeFifteenLevelPassedPrefab", typeof(MakeFifteenLevelPassedController), "Text", "gold_row/gold");
-		manager.gameOverPrefab = MFLevelPopup("MakeFifteenLevelGameOverPrefab", typeof(MakeFifteenLevelGameOverController), "levelText");
+		manager.levelPassedPrefab = LevelPopup("MakeFifteenLevelPassedPrefab", typeof(MakeFifteenLevelPassedController), "Text", "gold_row/gold");
+		manager.gameOverPrefab = LevelPopup("MakeFifteenLevelGameOverPrefab", typeof(MakeFifteenLevelGameOverController), "levelText");
 		Lay.At(manager.gameOverPrefab, "videoAds");
-	}
-
-	// A level popup: its controller, the stars, the hidden rewarded button and the panel it resizes.
-	static GameObject MFLevelPopup(string name, System.Type controller, params string[] texts)
-	{
-		var popup = Popup(name, texts);
-		popup.AddComponent(controller);
-		for (int star = 1; star <= 3; star++) Lay.At(popup, "Stars/star" + star, typeof(Image));
-		Lay.At(popup, "nextLevelWithRewardedButton");
-		Lay.At(popup, "Background/White", typeof(Image));
-		return popup;
 	}
 }
