@@ -263,7 +263,7 @@ public class BoardManager : MonoBehaviour
             for (int y = 1; y < Settings.rows + 1; y++)
             {
                 //ısık bombaları hariç
-                if(boardMatrix[x,y] <= 4) 
+                if(boardMatrix[x,y] > 0 && boardMatrix[x,y] <= 4) 
                 {
                     List<Vector2> connections = getConnectionMatrix(x, y);
 

@@ -432,7 +432,6 @@ public class EndlessBoardManager : BoardManager
                 blockManager.transType5();
             boardMatrix[x, y] = 5;
             yield return new WaitForSeconds(.3f);
-            goToType5 = false;
             makeConnection();
 
 
@@ -469,6 +468,7 @@ public class EndlessBoardManager : BoardManager
         else
         {
             StartCoroutine(Settings.instance.activateGame(0.75f));
+            goToType5 = false;
         }
 
 

@@ -291,13 +291,12 @@ public class EndlessManager : MonoBehaviour {
     }
 
   /// <summary>
-  /// Adds the game's gold a second time when the rewarded popup is open, so the reward matches the
+  /// Tells the open rewarded popup that the video was watched; ShowGameOverPopup then pays the
   /// doubled amount.
   /// </summary>
   public void rewardedDisplayed() {
 	GameObject rewardedVideoPopup = GameObject.Find ("RewardedVideoPopup(Clone)");
 	if (rewardedVideoPopup != null) {
-		 GoldManager.increment(calculateGold());
 		 rewardedVideoPopup.GetComponent<rewardedVideoPopup>().rewardedDisplayed();
 	}
   }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Globalization;
 
 public class Helper : MonoBehaviour
 {
@@ -117,10 +118,10 @@ public class Helper : MonoBehaviour
 	public static DateTime getFirstSession() {
 		DateTime firstSession;
 		if(PlayerPrefs.HasKey("DailyReward_firstSession")) {
-			firstSession = DateTime.Parse(PlayerPrefs.GetString("DailyReward_firstSession"));
+			firstSession = DateTime.Parse(PlayerPrefs.GetString("DailyReward_firstSession"), CultureInfo.InvariantCulture);
 		} else {
 			firstSession = DateTime.Now;
-			PlayerPrefs.SetString("DailyReward_firstSession", firstSession.ToString());
+			PlayerPrefs.SetString("DailyReward_firstSession", firstSession.ToString(CultureInfo.InvariantCulture));
 		}
 
 		return firstSession;

@@ -145,7 +145,7 @@ public class Settings : MonoBehaviour
             Destroy(gameObject);
 
         // Each option is read only when its key exists. Otherwise the default is stored and the
-        // static field keeps its initializer.
+        // static field keeps its initializer, or takes the stored default where the two differ.
         if( PlayerPrefs.HasKey("Game.isSoundActive") ){
             Settings.isSoundActive = ( PlayerPrefs.GetInt("Game.isSoundActive") == 1 ) ? true : false;
         }else{
@@ -162,6 +162,7 @@ public class Settings : MonoBehaviour
             Settings.isDarkThemeActive = ( PlayerPrefs.GetInt("Game.isDarkThemeActive") == 1 ) ? true : false;
         }else{
             PlayerPrefs.SetInt("Game.isDarkThemeActive", 1);
+            Settings.isDarkThemeActive = true;
         }
 
         // A missing or zero counter is set to 0 and then incremented. The first launch therefore

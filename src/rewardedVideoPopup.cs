@@ -75,11 +75,8 @@ public class rewardedVideoPopup : MonoBehaviour
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		// Calls gameOverfreestar on the current Android activity; AndroidJavaClass works only on
-		// Android.
+		// Android. The popup stays open until the video's answer: rewardedDisplayed or rewardedClosed.
 		activity.Call("gameOverfreestar");
-		GetComponent<Popup>().Close();
-		EndlessManager.rewardedWatched = false;
-		EndlessManager.instance.ShowGameOverPopup();
 	}
 
 	public void clickedNo()

@@ -247,11 +247,14 @@ public class EndlessTests
 		const string popup = "Canvas/RewardedVideoPopup(Clone)/";
 		Assert.Equal("You earned 15 gold. Watch a video to double it?", Text(popup + "infoText"));
 		Assert.Equal("15", Text(popup + "goldGroup/gold"));
+		Play.Do("click Canvas/RewardedVideoPopup(Clone) clickedYes");
+		Assert.Contains(Host.Log, l => l.Contains("gameOverfreestar"));
 		Play.Do("click EndlessManager rewardedDisplayed");
 		Assert.Equal("Thank you!", Text(popup + "infoText"));
 		Assert.Equal("30", Text(popup + "goldGroup/gold"));
 		Play.Do("click Canvas/RewardedVideoPopup(Clone) clickedOkey");
 		Assert.Equal("30", Text("Canvas/EndlessGameOverPopup(Clone)/BoardGroup/earned/gold"));
+		Assert.Equal(30, GoldManager.count());
 	}
 
 	[Fact]

@@ -34,7 +34,7 @@ public class ShellTests
 	}
 
 	static void MoveFirstSessionBack(int days) =>
-		PlayerPrefs.SetString("DailyReward_firstSession", DateTime.Now.AddDays(-days).ToString());
+		PlayerPrefs.SetString("DailyReward_firstSession", DateTime.Now.AddDays(-days).ToString(System.Globalization.CultureInfo.InvariantCulture));
 
 	[Fact]
 	public void StartTakesTheSystemLanguageOnceSignsInAndShowsGoldAndBestScore()
