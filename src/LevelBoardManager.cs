@@ -557,8 +557,9 @@ public class LevelBoardManager : BoardManager
 
         yield return new WaitForSeconds(0.25f);
 
-        // The board is reshuffled while no tappable group is large enough.
-        while (checkShuffle())
+        // The board is reshuffled while no tappable group is large enough: the next shuffle checks
+        // again itself, so only one runs at a time.
+        if (checkShuffle())
         {
             StartCoroutine(shuffleBoard());
             yield return new WaitForSeconds(0.35f);
@@ -772,7 +773,7 @@ public class LevelBoardManager : BoardManager
 
         yield return new WaitForSeconds(0.25f);
 
-        while (checkGameOver()) {
+        if (checkGameOver()) {
             StartCoroutine(shuffleBoard());
             yield return new WaitForSeconds(0.35f);
         }

@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -56,6 +58,15 @@ public class LevelTests
 	static string Moves => Text("Canvas/CenterGroup/levelBar/moveGroup/moveCount");
 	static bool IsOpen(string popup) => GameObject.Find("Canvas/" + popup + "(Clone)") != null;
 	static bool AnyPopup => new[] { "LevelPassedPrefab", "LevelGameOverPrefab", "DailyPassedPrefab", "DailyGameOverPrefab" }.Any(IsOpen);
+
+	// The shuffles running now: the engine stand-in's live coroutines that run shuffleBoard.
+	static int Shuffles()
+	{
+		var routine = typeof(Coroutine).GetField("routine", BindingFlags.Instance | BindingFlags.NonPublic);
+		var done = typeof(Coroutine).GetField("done", BindingFlags.Instance | BindingFlags.NonPublic);
+		return ((IList)typeof(Host).GetField("routines", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Cast<Coroutine>()
+			.Count(c => !(bool)done.GetValue(c) && routine.GetValue(c).GetType().Name.Contains("shuffleBoard"));
+	}
 
 	// Every group that a tap merges: its type, cells and the sum of their numbers.
 	static List<(int type, List<Vector2> cells, int sum)> Groups()
@@ -243,6 +254,23 @@ public class LevelTests
 			Play.Do("tap 1 1");
 			Assert.Equal(mode == 4 ? "14" : "15", Moves);
 		}
+	}
+
+	[Fact]
+	public void AShuffleThatLeavesNoGroupIsFollowedByOneShuffleAtATime()
+	{
+		// Column 1 alone, four colours, pairs: a board with no pair comes often and a shuffle may not mend it.
+		var level = Own(color: 4);
+		for (int x = 2; x <= 6; x++)
+			for (int y = 1; y <= 6; y++) level.empty.Add(new[] { x, y });
+		PlayOwn(level, 4);
+		int most = 0;
+		Action<float> count = _ => most = Math.Max(most, Shuffles());
+		Host.OnFrame += count;
+		for (int i = 0; i < 14; i++) Tap(Groups().First().cells[0]);
+		Host.OnFrame -= count;
+		Assert.InRange(most, 1, 2);
+		Filled();
 	}
 
 	[Fact]
