@@ -1034,6 +1034,12 @@ public class LevelBoardManager : BoardManager
         yield return new WaitForSeconds(0.25f);
 
         makeConnection();
+        // As after a tap (a removal completes no goal): the last move ends the level, and a board
+        // left without a group is shuffled, or ends the daily level.
+        if (checkMoveCountReached() == true || (checkGameOver() == true && LevelsManager.isDailyMode == true))
+            LevelManager.instance.GameOver();
+        else if (checkGameOver() == true)
+            StartCoroutine(shuffleBoard());
         StartCoroutine(Settings.instance.activateGame(0.25f));
 
         LevelManager.instance.boost.SetPassiveAll();

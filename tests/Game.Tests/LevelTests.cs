@@ -28,9 +28,9 @@ public class LevelTests
 	}
 
 	// A level of our own, for a rule that needs a known board; with 2 colours and type 2 off, the board is all type 1.
-	static void PlayOwn(Level level, int mode, bool onlyType1 = false)
+	static void PlayOwn(Level level, int mode, bool onlyType1 = false, int seed = 1)
 	{
-		Fresh();
+		Fresh(seed);
 		if (onlyType1) Settings.type2PercentageLevelGame = -100;
 		LevelsManager.selectedLevelMode = mode;
 		LevelsManager.activeLevel = level;
@@ -42,6 +42,15 @@ public class LevelTests
 	// 6x6, 15 moves, a goal never reached.
 	static Level Own(int color = 2) =>
 		new Level { mod = 1, group = "E", level = 1, color = color, moveLimit = 15, goal1 = new[] { 4, 99 } };
+
+	// Column 1 alone, four colours; played in pairs, a board with no pair comes often and a shuffle may not mend it.
+	static Level Column()
+	{
+		var level = Own(color: 4);
+		for (int x = 2; x <= 6; x++)
+			for (int y = 1; y <= 6; y++) level.empty.Add(new[] { x, y });
+		return level;
+	}
 
 	// Every cell of the board holds a live block.
 	static void Filled()
@@ -259,11 +268,7 @@ public class LevelTests
 	[Fact]
 	public void AShuffleThatLeavesNoGroupIsFollowedByOneShuffleAtATime()
 	{
-		// Column 1 alone, four colours, pairs: a board with no pair comes often and a shuffle may not mend it.
-		var level = Own(color: 4);
-		for (int x = 2; x <= 6; x++)
-			for (int y = 1; y <= 6; y++) level.empty.Add(new[] { x, y });
-		PlayOwn(level, 4);
+		PlayOwn(Column(), 4);
 		int most = 0;
 		Action<float> count = _ => most = Math.Max(most, Shuffles());
 		Host.OnFrame += count;
@@ -271,6 +276,21 @@ public class LevelTests
 		Host.OnFrame -= count;
 		Assert.InRange(most, 1, 2);
 		Filled();
+	}
+
+	[Fact]
+	public void ThunderstormThatLeavesNoGroupShufflesAndOnTheLastMoveEndsTheLevel()
+	{
+		var level = Column();
+		level.moveLimit = 2;
+		PlayOwn(level, 4, seed: 3);
+		GoldManager.increment(30);
+		Play.Do("click Canvas/CenterGroup/Boosts/Thunderstorm OnMouseDown");
+		Play.Do("tap 1 5");
+		Assert.NotEmpty(Groups());
+		Play.Do("click Canvas/CenterGroup/Boosts/Thunderstorm OnMouseDown");
+		Play.Do("tap 1 5");
+		Assert.True(IsOpen("LevelGameOverPrefab"));
 	}
 
 	[Fact]
