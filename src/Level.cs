@@ -30,4 +30,13 @@ public class Level
 	/// {x, y} to the base colour (1 to 3) of the iced block there.
 	/// </summary>
 	public Dictionary<int[], int> iced = new Dictionary<int[], int>();
+
+	/// <summary>
+	/// A copy for one attempt, which the move boost and the spins may change; the lists stay shared, and a
+	/// spin replaces wall and empty rather than changing them.
+	/// </summary>
+	public Level Copy()
+	{
+		return (Level)MemberwiseClone();
+	}
 }

@@ -41,6 +41,8 @@ public class LevelManager : MonoBehaviour {
     private Text bestScoreTM;
     private Text scoreTM;
     private Text goldText;
+    // The level as the level table holds it; each attempt plays a copy of it (currentLevel).
+    private Level tableLevel;
 
     //*** start of the awake method
     void Awake()
@@ -97,7 +99,7 @@ public class LevelManager : MonoBehaviour {
     {
         boardScript = GetComponent<LevelBoardManager>();
         Settings.gameMode = GameModes.Level;
-        currentLevel = LevelsManager.activeLevel;
+        tableLevel = LevelsManager.activeLevel;
         LevelsManager.isSpinMode = false;
         LevelsManager.is2ConnectionMode = false;
         LevelsManager.isTimeMod = false;
@@ -126,6 +128,8 @@ public class LevelManager : MonoBehaviour {
     //*** start of the InitGame method
     public void InitGame()
     {
+        // The attempt plays a copy, so the move boost and the spins leave the level table as it is.
+        currentLevel = LevelsManager.activeLevel = tableLevel.Copy();
         // Runs on first start, on retry and on next level. Counters and analytics therefore count
         // every attempt, not every scene load.
         Adjust.trackEvent(new AdjustEvent ("YOUR_ADJUST_EVENT_TOKEN_1"));
@@ -467,8 +471,8 @@ public class LevelManager : MonoBehaviour {
             Message.instance.Show (Lang.instance.getKey ("finished_all_level"), MessageType.Info);
             StartCoroutine(Settings.instance.TransitionAfter (2f, "Mods"));
         } else {
-            currentLevel = getLevel (currentLevel.mod, currentLevel.group, newLevelNumber);
-            LevelsManager.activeLevel = currentLevel;
+            tableLevel = getLevel (currentLevel.mod, currentLevel.group, newLevelNumber);
+            LevelsManager.activeLevel = tableLevel;
             InitGame ();
         }
     }

@@ -206,7 +206,10 @@ public class LevelTests
 	public void RunningOutOfMovesOpensGameOverAndRetryRebuildsTheLevel()
 	{
 		Fresh();
+		GoldManager.increment(15);
 		Enter("Mod1", "Mod1_Hard");
+		// The three moves of the boost are this attempt's only.
+		Play.Do("click Canvas/CenterGroup/Boosts/Move OnMouseDown");
 		PlayOut(false);
 		Assert.True(IsOpen("LevelGameOverPrefab"));
 		Assert.Equal("0", Moves);
@@ -249,6 +252,10 @@ public class LevelTests
 		Assert.Equal(8, Board.boardMatrix[6, 6]);
 		Assert.NotEqual(8, Board.boardMatrix[1, 6]);
 		Assert.Equal("8", Play.Do("board").Split('\n')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries).Last());
+		// A retry starts from the level as it was, not as the spins left it.
+		PlayOut(false);
+		Play.Do("key Escape");
+		Assert.Equal(8, Board.boardMatrix[1, 6]);
 	}
 
 	[Fact]
