@@ -422,6 +422,8 @@ public class LevelBoardManager : BoardManager
         else if (checkMoveCountReached() == true)
         {
             // Hamle Sayisi doldu, kaybetti
+            if (coroutine != null)
+                StopCoroutine(coroutine);
             LevelManager.instance.GameOver();
             Settings.instance.sendAnalyticsEvent("Mod" + LevelsManager.activeLevel.mod + "_" + LevelsManager.activeLevel.group, "Level" + LevelsManager.activeLevel.level, "GameOver");
         }
@@ -1037,7 +1039,11 @@ public class LevelBoardManager : BoardManager
         // As after a tap (a removal completes no goal): the last move ends the level, and a board
         // left without a group is shuffled, or ends the daily level.
         if (checkMoveCountReached() == true || (checkGameOver() == true && LevelsManager.isDailyMode == true))
+        {
+            if (coroutine != null)
+                StopCoroutine(coroutine);
             LevelManager.instance.GameOver();
+        }
         else if (checkGameOver() == true)
             StartCoroutine(shuffleBoard());
         StartCoroutine(Settings.instance.activateGame(0.25f));

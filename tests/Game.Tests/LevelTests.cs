@@ -241,6 +241,20 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void TimeLevelEndedByItsMovesStopsTheCountdown()
+	{
+		PlayOwn(Own(), 3);
+		// The time bought lets the player make the 15 moves well before the time is up.
+		GoldManager.increment(90);
+		for (int i = 0; i < 6; i++) Play.Do("click Canvas/CenterGroup/Boosts/Move OnMouseDown");
+		PlayOut(false);
+		Assert.Equal(15, Board.moveCount);
+		int left = Board.timeLeft;
+		Play.Do("wait 3");
+		Assert.Equal(left, Board.timeLeft);
+	}
+
+	[Fact]
 	public void SpinLevelTurnsTheBoardAfterEveryFifthMove()
 	{
 		var level = Own(color: 3);
