@@ -421,7 +421,7 @@ public class LevelTests
 			Assert.Null(GameObject.Find("Canvas/CenterGroup/Mods/Mod5/badge"));
 		}
 		// A day later the daily level waits again.
-		PlayerPrefs.SetString("DailyReward_firstSession", Helper.getFirstSession().AddDays(-1).ToString());
+		PlayerPrefs.SetString("DailyReward_firstSession", Helper.getFirstSession().AddDays(-1).ToString(System.Globalization.CultureInfo.InvariantCulture));
 		Play.Do("click Canvas/CenterGroup/BackButton PerformTransition");
 		Play.Do("click Canvas/CenterGroup/ModsButton PerformTransition");
 		Assert.NotNull(GameObject.Find("Canvas/CenterGroup/Mods/Mod5/waiting"));
