@@ -209,21 +209,15 @@ public class BonusFifteenManager : MonoBehaviour {
         AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject> ("currentActivity");
         currentActivity.Call ("m50GameOver");
-        // Random 0 or 1: the game-over popup is shown only half the time; both branches below call
-        // the same method.
-        var num = Random.Range (0, 2);
-
         SoundManager.instance.PlaySound ("congratulationSound");
         boardScript.shakeBoard ();
         yield return new WaitForSeconds (1.5f);
         Settings.nextGiftDate = System.DateTime.Now.AddMinutes (5);
-        if (num == 0) {
-            if (PlayerPrefs.GetInt ("Game.gameSession") == 1 && PlayerPrefs.GetInt ("Game.bonusFifteenGameCount") == 1) {
-                ShowGameOverPopup ();
-            } else {
-                ShowGameOverPopup ();
-            }
-
+        // Both branches below call the same method.
+        if (PlayerPrefs.GetInt ("Game.gameSession") == 1 && PlayerPrefs.GetInt ("Game.bonusFifteenGameCount") == 1) {
+            ShowGameOverPopup ();
+        } else {
+            ShowGameOverPopup ();
         }
         // Saved-board and continue state are cleared so the next launch starts a fresh board.
         PlayerPrefs.SetInt ("Game.setupBoardFromStringForBonusFifteen", 0);

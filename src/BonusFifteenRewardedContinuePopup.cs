@@ -47,9 +47,11 @@ public class BonusFifteenRewardedContinuePopup : MonoBehaviour {
 
     public IEnumerator StartBar () {
         yield return new WaitForSeconds (0.1f);
-        // Finishing the bar always cancels the continue, and the tween is not killed by a button
-        // press.
+        // Finishing the bar cancels the continue unless a continue button was pressed.
         loadingBar.transform.DOScaleX (0, time).SetEase (Ease.Linear).OnComplete (() => {
+            if (continueClicked) {
+                return;
+            }
             GameObject rewardedContinuePopup = GameObject.Find ("RewardedContinuePopup(Clone)");
             if (rewardedContinuePopup != null) {
                 rewardedContinuePopup.GetComponent<Popup> ().Close ();
@@ -76,10 +78,12 @@ public class BonusFifteenRewardedContinuePopup : MonoBehaviour {
     }
 
     public void ContinueWithStar () {
+        continueClicked = true;
         BonusFifteenManager.instance.ContinueGame ();
         Settings.instance.sendAnalyticsEvent ("BonusFifteen", "ContinuePopup" + popupType, "star");
     }
     public void ContinueWithRewarded () {
+        continueClicked = true;
         // Grants the boost price in gold so the following spend on the continue costs the player
         // nothing.
         GoldManager.increment (BonusFifteenManager.instance.boost.getBoostGold(BoostType.Thunderstorm));

@@ -181,8 +181,12 @@ public class BonusFifteenTests
 		Assert.Equal("15", Text(More + "/ButtonsYesNo/ContinueWithStar/Text"));
 		Assert.True(Shown(More + "/ButtonsYesNo/ContinueWithRewarded"));
 
-		// The video's answer continues: the popup goes, its countdown with it, and the next tap is a free Thunderstorm.
-		Play.Do("click " + More + " ContinueWithRewarded+rewardedDisplayed");
+		// The video plays past the countdown, which ends nothing once a continue was chosen; its
+		// answer continues: the popup goes, and the next tap is a free Thunderstorm.
+		Play.Do("click " + More + " ContinueWithRewarded");
+		Play.Do("wait 11");
+		Assert.DoesNotContain(Host.Log, l => l.Contains("m50GameOver"));
+		Play.Do("click " + More + " rewardedDisplayed");
 		Assert.False(Shown(More));
 		Assert.Equal(BoostType.Thunderstorm, Boost.activeBoost);
 		Play.Do("tap 2 6");
@@ -192,7 +196,6 @@ public class BonusFifteenTests
 
 		Play.Do("click " + More + " CloseClicked+Close");
 		Assert.Contains(Host.Log, l => l.Contains("m50GameOver"));
-		if (!Shown(Over)) Play.Do("click AndroidManager w50adssucceed");
 		Assert.Equal("10", Text(Over + "/BoardGroup/earned/gold"));
 		Assert.Equal("30", Text(Over + "/BoardGroup/score"));
 		Assert.Equal("50", Text(Over + "/goldGroup/gold"));
@@ -210,12 +213,12 @@ public class BonusFifteenTests
 	}
 
 	[Fact]
-	public void WithoutGoldNoContinueIsOfferedAndTheAnswerAfterTheGameOverAdOpensTheGameOverPopup()
+	public void WithoutGoldNoContinueIsOfferedAndTheGameOverPopupOpensWhateverTheDraw()
 	{
 		Endless(0, LastMove);
+		UnityEngine.Random.InitState(3); // the popup opens whatever Random draws, with no answer from the Android side
 		Play.Do("tap 1 6");
 		Assert.False(Shown(More));
-		Play.Do("click AndroidManager w50adssucceed");
 		Assert.True(Shown(Over));
 		// 30 points earn 1 gold; the first game of the first session pays at least 10.
 		Assert.Equal("10", Text(Over + "/BoardGroup/earned/gold"));
