@@ -29,4 +29,12 @@ public class BonusFifteenLevel
 	/// added.
 	/// </summary>
 	public Dictionary<int[], int> iced = new Dictionary<int[], int>();
+
+	/// <summary>
+	/// A copy for one attempt, so a move boost raises its moveLimit and not the level table's.
+	/// </summary>
+	public BonusFifteenLevel copy()
+	{
+		return (BonusFifteenLevel)MemberwiseClone();
+	}
 }

@@ -415,10 +415,18 @@ public class BonusFifteenLevelBoardManager : BoardManager {
         yield return new WaitForSeconds (0.25f);
         makeConnection();
         BonusFifteenLevelManager.instance.boost.SetPassiveAll();
-        // A boost use counts as a move, but no goal, win or loss check follows here.
+        // A boost use counts as a move; it meets no goal, so only the move limit and a stuck
+        // board are checked.
         moveCount++;
+        BonusFifteenLevelManager.instance.updateMoveCount();
         StartCoroutine(Settings.instance.activateGame(0.25f));
-        
+        if(checkMoveCountReached()){
+            BonusFifteenLevelManager.instance.GameOver();
+        }
+        else if(checkGameOver()){
+            shakeBoard();
+            StartCoroutine (shuffleBoard());
+        }
     }
 
     public void thunderstormClicked(){
@@ -488,6 +496,8 @@ public class BonusFifteenLevelBoardManager : BoardManager {
         List<Vector2> coordinats = null;
         
         coordinats = getSquareBonusMatrix(x, y, 1);
+        // Walls and empty cells stay as they are.
+        coordinats.RemoveAll(c => boardMatrix[(int)c.x, (int)c.y] == 70 || boardMatrix[(int)c.x, (int)c.y] == 80);
         SoundManager.instance.PlaySound("magicSound");
         foreach(var item in coordinats){
                 removeConnection ((int)item.x, (int)item.y);
@@ -582,8 +592,8 @@ public class BonusFifteenLevelBoardManager : BoardManager {
             for (int y = 1; y <Settings.rows+1;y++){
                 tempBoardMatrix[x,y] = boardMatrix[x,y];
                 tempBlockObjectHolder[x,y] = blockObjectHolder[x,y];
-                //don't shuffle gold, heart, pops
-                if(boardMatrix[x,y]<5){
+                //don't shuffle walls and empty cells
+                if(boardMatrix[x,y]!=70 && boardMatrix[x,y]!=80){
                     shuffleList.Add(new Vector2 (x, y));
                 }
             }	 
@@ -615,10 +625,9 @@ public class BonusFifteenLevelBoardManager : BoardManager {
         // blocks in the logical board.
         boardFix();
         yield return new WaitForSeconds (0.25f);
-        // Each retry starts another shuffle coroutine while this loop waits, so more than one
-        // shuffle can be running at a time.
+        // Each retry is a nested shuffle that this loop waits for, so one shuffle runs at a time.
         while (checkShuffle ()) {
-            StartCoroutine (shuffleBoard ());
+            yield return StartCoroutine (shuffleBoard ());
             yield return new WaitForSeconds (0.35f);
         }
         makeConnection ();

@@ -133,6 +133,8 @@ public class BonusFifteenLevelManager : MonoBehaviour
 	/// </summary>
 	public void InitGame()
 	{
+		// Each attempt plays on its own copy of the level, which addMove may raise.
+		currentLevel = BonusFifteenLevelsManager.activeLevel = BonusFifteenLevelsManager.getLevel(currentLevel.level).copy();
 		updateGoldText();
 		// Increments before the game-over and interstitial checks, so a value of 1 there means the
 		// first game played.
@@ -458,7 +460,12 @@ public class BonusFifteenLevelManager : MonoBehaviour
 	/// </summary>
 	public int calculateLevelStar()
     {
-		// Divides by the active level's limit, which addMove raises; a limit of 0 divides by zero.
+		// Divides by the active level's limit, which addMove raises; a level with no move limit
+		// gets 3 stars.
+		if (BonusFifteenLevelsManager.activeLevel.moveLimit <= 0)
+		{
+			return 3;
+		}
 		float moveRatio = 1 - ((float) boardScript.moveCount / (float) BonusFifteenLevelsManager.activeLevel.moveLimit);
 		int starCount;
 		if (moveRatio <= 0.1f)

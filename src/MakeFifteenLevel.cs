@@ -24,4 +24,11 @@ public class MakeFifteenLevel{
 	/// finds an existing entry.
 	/// </summary>
 	public Dictionary<int[],int> iced=new Dictionary<int[],int>();
+
+	/// <summary>
+	/// A copy for one attempt, so a move boost raises its moveLimit and not the level table's.
+	/// </summary>
+	public MakeFifteenLevel copy(){
+		return (MakeFifteenLevel)MemberwiseClone();
+	}
 }

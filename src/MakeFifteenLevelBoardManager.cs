@@ -521,8 +521,8 @@ public class MakeFifteenLevelBoardManager : BoardManager
     }
 
     /// <summary>
-    /// Removes one block as a boost. This still adds to moveCount, but does not check for success,
-    /// game over, or a stuck board.
+    /// Removes one block as a boost. This adds to moveCount; it meets no goal, so only the move
+    /// limit and a stuck board are checked.
     /// </summary>
     public IEnumerator boostThunderstorm(int x, int y)
     {
@@ -556,8 +556,18 @@ public class MakeFifteenLevelBoardManager : BoardManager
         MakeFifteenLevelManager.instance.boost.SetPassiveAll();
 
         moveCount++;
+        MakeFifteenLevelManager.instance.updateMoveCount();
         StartCoroutine(Settings.instance.activateGame(0.25f));
 
+        if (checkMoveCountReached())
+        {
+            MakeFifteenLevelManager.instance.GameOver();
+        }
+        else if (checkGameOver())
+        {
+            shakeBoard();
+            StartCoroutine(shuffleBoard());
+        }
     }
 
     public void thunderstormClicked()
@@ -638,6 +648,8 @@ public class MakeFifteenLevelBoardManager : BoardManager
 		
         List<Vector2> coordinats = null;
         coordinats = getSquareBonusMatrix(x, y, 1); // 3x3 maximum square free
+        // Walls and empty cells stay as they are.
+        coordinats.RemoveAll(c => boardMatrix[(int)c.x, (int)c.y] == 70 || boardMatrix[(int)c.x, (int)c.y] == 80);
 
         SoundManager.instance.PlaySound("magicSound");
         
@@ -775,7 +787,7 @@ public class MakeFifteenLevelBoardManager : BoardManager
                 tempBlockObjectHolder[x, y] = blockObjectHolder[x, y];
 
                 // put block coordinates into list if they are not empty or wall
-                if ((boardMatrix[x, y] < 5))
+                if (boardMatrix[x, y] != 70 && boardMatrix[x, y] != 80)
                 {
                     shuffleList.Add(new Vector2(x, y));
                 }
@@ -812,11 +824,10 @@ public class MakeFifteenLevelBoardManager : BoardManager
 
         yield return new WaitForSeconds(0.25f);
 
-        // Each loop pass starts a new nested shuffle and waits 0.35s, which covers that shuffle's
-        // 0.1s and 0.25s waits.
+        // Each loop pass waits for a nested shuffle to end, so one shuffle runs at a time.
         while (checkShuffle())
         {
-            StartCoroutine(shuffleBoard());
+            yield return StartCoroutine(shuffleBoard());
             yield return new WaitForSeconds(0.35f);
         }
 

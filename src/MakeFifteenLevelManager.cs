@@ -120,6 +120,8 @@ public class MakeFifteenLevelManager : MonoBehaviour {
 
 	public void InitGame()
 	{
+		// Each attempt plays on its own copy of the level, which addMove may raise.
+		currentLevel = MakeFifteenLevelsManager.activeLevel = MakeFifteenLevelsManager.getLevel(currentLevel.level).copy();
 		updateGoldText();
 		// Raised on every start, retry and next level, so checkInterstitialStatus and the
 		// game-over bonus treat a count of 1 as the very first game.
@@ -441,7 +443,10 @@ public class MakeFifteenLevelManager : MonoBehaviour {
 
 	public int calculateLevelStar(){
 		// Share of the move limit left unused; for example 17 of 20 moves leaves 0.15 and gives 2
-		// stars. A zero limit makes the division give a non-finite value.
+		// stars. A level with no move limit gets 3 stars.
+		if(MakeFifteenLevelsManager.activeLevel.moveLimit <= 0){
+			return 3;
+		}
 		float percentage = 1f - ((float)boardScript.moveCount / (float)MakeFifteenLevelsManager.activeLevel.moveLimit);
 
 		if(percentage <= 0.1f){

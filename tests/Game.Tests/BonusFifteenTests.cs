@@ -333,7 +333,7 @@ public class BonusFifteenTests
 		Play.Do("click " + over + " retryClicked+Close");
 		Assert.False(Shown(over));
 		Assert.Equal(0, BonusFifteenLevelManager.instance.boardScript.moveCount);
-		Assert.Equal(BonusFifteenLevelsManager.getLevel(3).moveLimit, Moves());
+		Assert.Equal(limit, Moves());
 		Assert.Equal("0", Text(Score + "score"));
 		Assert.Equal("80", Board()[1, 8]);
 
@@ -352,6 +352,10 @@ public class BonusFifteenTests
 			board.moveCount = moves;
 			Assert.Equal(stars, BonusFifteenLevelManager.instance.calculateLevelStar());
 		}
+		var level = BonusFifteenLevelsManager.activeLevel;
+		level.moveLimit = 0; // a level with no move limit
+		Assert.Equal(3, BonusFifteenLevelManager.instance.calculateLevelStar());
+		level.moveLimit = 20;
 		board.setupScene();
 		Assert.Equal(2, board.checkGoalCompleted(4));
 		Assert.Equal(0, board.checkGoalCompleted(4));
@@ -359,5 +363,46 @@ public class BonusFifteenTests
 		Assert.Equal(1, board.checkGoalCompleted(3));
 		Assert.Equal(3, board.checkGoalCompleted(7));
 		Assert.True(board.checkLevelPassed());
+	}
+
+	[Fact]
+	public void AThunderstormOnTheLastMoveEndsTheLevel()
+	{
+		Level(1);
+		GoldManager.setGold(40);
+		BonusFifteenLevelManager.instance.boardScript.moveCount = BonusFifteenLevelsManager.getLevel(1).moveLimit - 1;
+		Play.Do("click " + Boosts + "Thunderstorm OnMouseDown");
+		Play.Do("tap 1 1");
+		Assert.Equal(0, Moves());
+		Assert.True(Shown("Canvas/BonusFifteenLevelGameOverPrefab(Clone)"));
+	}
+
+	[Fact]
+	public void WallsAndEmptyCellsOutlastTheSquareBonusAndAStuckBoardOfBigBlocksIsShuffledFree()
+	{
+		Level(3, 2);
+		var board = BonusFifteenLevelManager.instance.boardScript;
+		board.StartCoroutine(board.type4Bonus(7, 2, 7));
+		Play.Do("wait 2");
+		board.StartCoroutine(board.type4Bonus(7, 5, 5));
+		Play.Do("wait 2");
+		Assert.Equal("80", Board()[1, 8]);
+		Assert.Equal("70", Board()[5, 4]);
+
+		// 5s to 9s with no two equal neighbours: only a shuffle of them all frees the board.
+		for (int x = 1; x <= Settings.columns; x++)
+			for (int y = 1; y <= Settings.rows; y++)
+				if (board.boardMatrix[x, y] < 70)
+				{
+					board.boardMatrix[x, y] = 5 + (x + 2 * y) % 5;
+					board.getBlockObject(x, y).GetComponent<BlockManager>().type = board.boardMatrix[x, y];
+				}
+		Assert.True(board.checkGameOver());
+		UnityEngine.Random.InitState(1);
+		board.StartCoroutine(board.shuffleBoard());
+		Play.Do("wait 5");
+		Assert.False(board.checkGameOver());
+		Assert.Equal("70", Board()[2, 4]);
+		Assert.Equal("80", Board()[6, 8]);
 	}
 }

@@ -354,6 +354,53 @@ public class MakeFifteenTests
 	}
 
 	[Fact]
+	public void AThunderstormOnTheLastMoveEndsTheLevelAndRetryKeepsTheLevelsOwnLimit()
+	{
+		var board = Level(1);
+		GoldManager.setGold(40);
+		Play.Do("click Canvas/BottomGroup/Boosts/Move OnMouseDown");
+		Assert.Equal("15", Text("Canvas/CenterGroup/levelBar/moveGroup/moveCount"));
+		board.moveCount = 14;
+		Play.Do("click Canvas/BottomGroup/Boosts/Thunderstorm OnMouseDown");
+		Tap(board, 1, 1);
+		Assert.Equal("0", Text("Canvas/CenterGroup/levelBar/moveGroup/moveCount"));
+		Assert.True(Open(Failed));
+		Play.Do("click " + Failed + " retryClicked+Close");
+		Assert.Equal("12", Text("Canvas/CenterGroup/levelBar/moveGroup/moveCount"));
+		Assert.Equal(12, MakeFifteenLevelsManager.getLevel(1).moveLimit);
+
+		var level = MakeFifteenLevelsManager.activeLevel;
+		level.moveLimit = 0; // a level with no move limit
+		board.moveCount = 5;
+		Assert.Equal(3, MakeFifteenLevelManager.instance.calculateLevelStar());
+		level.moveLimit = 12;
+	}
+
+	[Fact]
+	public void EmptyCellsOutlastTheSquareBonusAndAStuckBoardOfBigBlocksIsShuffledFree()
+	{
+		var board = (MakeFifteenLevelBoardManager)Level(2);
+		board.StartCoroutine(board.type4Bonus(0, 2, 5));
+		Play.Do("wait 2");
+		Assert.Equal("80", At(1, 6));
+
+		// 5s to 9s with no two equal neighbours: only a shuffle of them all frees the board.
+		for (int x = 1; x <= Settings.columns; x++)
+			for (int y = 1; y <= Settings.rows; y++)
+				if (board.boardMatrix[x, y] < 70)
+				{
+					board.boardMatrix[x, y] = 5 + (x + 2 * y) % 5;
+					board.getBlockObject(x, y).GetComponent<BlockManager>().type = board.boardMatrix[x, y];
+				}
+		Assert.True(board.checkGameOver());
+		board.StartCoroutine(board.shuffleBoard());
+		Play.Do("wait 5");
+		Assert.False(board.checkGameOver());
+		Assert.Equal("70", At(3, 3));
+		Assert.Equal("80", At(6, 6));
+	}
+
+	[Fact]
 	public void NextAfterTheLastLevelGoesBackToMods()
 	{
 		Level(3);
