@@ -389,14 +389,7 @@ public class BonusFifteenTests
 		Assert.Equal("80", Board()[1, 8]);
 		Assert.Equal("70", Board()[5, 4]);
 
-		// 5s to 9s with no two equal neighbours: only a shuffle of them all frees the board.
-		for (int x = 1; x <= Settings.columns; x++)
-			for (int y = 1; y <= Settings.rows; y++)
-				if (board.boardMatrix[x, y] < 70)
-				{
-					board.boardMatrix[x, y] = 5 + (x + 2 * y) % 5;
-					board.getBlockObject(x, y).GetComponent<BlockManager>().type = board.boardMatrix[x, y];
-				}
+		Play.StuckBoardOfBigBlocks(board);
 		Assert.True(board.checkGameOver());
 		UnityEngine.Random.InitState(1);
 		board.StartCoroutine(board.shuffleBoard());

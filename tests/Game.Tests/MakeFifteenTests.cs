@@ -384,14 +384,7 @@ public class MakeFifteenTests
 		Play.Do("wait 2");
 		Assert.Equal("80", At(1, 6));
 
-		// 5s to 9s with no two equal neighbours: only a shuffle of them all frees the board.
-		for (int x = 1; x <= Settings.columns; x++)
-			for (int y = 1; y <= Settings.rows; y++)
-				if (board.boardMatrix[x, y] < 70)
-				{
-					board.boardMatrix[x, y] = 5 + (x + 2 * y) % 5;
-					board.getBlockObject(x, y).GetComponent<BlockManager>().type = board.boardMatrix[x, y];
-				}
+		Play.StuckBoardOfBigBlocks(board);
 		Assert.True(board.checkGameOver());
 		board.StartCoroutine(board.shuffleBoard());
 		Play.Do("wait 5");

@@ -41,6 +41,19 @@ public static class Play
 	}
 
 	public static T Find<T>(string path) where T : Component => GameObject.Find(path).GetComponent<T>();
+
+	// Every block cell (not a wall, 70, or an empty cell, 80) gets a 5 to 9 with no two equal
+	// neighbours: a stuck board that only a shuffle of all its blocks frees.
+	public static void StuckBoardOfBigBlocks(BoardManager board)
+	{
+		for (int x = 1; x <= Settings.columns; x++)
+			for (int y = 1; y <= Settings.rows; y++)
+				if (board.boardMatrix[x, y] < 70)
+				{
+					board.boardMatrix[x, y] = 5 + (x + 2 * y) % 5;
+					board.getBlockObject(x, y).GetComponent<BlockManager>().type = board.boardMatrix[x, y];
+				}
+	}
 }
 
 // The proxy on this machine (http_proxy, which WWW's HttpClient honours) that answers GetCountryCode's request
