@@ -33,7 +33,7 @@ public class BonusFifteenLevel
 	/// <summary>
 	/// A copy for one attempt, so a move boost raises its moveLimit and not the level table's.
 	/// </summary>
-	public BonusFifteenLevel copy()
+	public BonusFifteenLevel Copy()
 	{
 		return (BonusFifteenLevel)MemberwiseClone();
 	}

@@ -134,7 +134,7 @@ public class BonusFifteenLevelManager : MonoBehaviour
 	public void InitGame()
 	{
 		// Each attempt plays on its own copy of the level, which addMove may raise.
-		currentLevel = BonusFifteenLevelsManager.activeLevel = BonusFifteenLevelsManager.getLevel(currentLevel.level).copy();
+		currentLevel = BonusFifteenLevelsManager.activeLevel = BonusFifteenLevelsManager.getLevel(currentLevel.level).Copy();
 		updateGoldText();
 		// Increments before the game-over and interstitial checks, so a value of 1 there means the
 		// first game played.

@@ -28,7 +28,7 @@ public class MakeFifteenLevel{
 	/// <summary>
 	/// A copy for one attempt, so a move boost raises its moveLimit and not the level table's.
 	/// </summary>
-	public MakeFifteenLevel copy(){
+	public MakeFifteenLevel Copy(){
 		return (MakeFifteenLevel)MemberwiseClone();
 	}
 }

@@ -121,7 +121,7 @@ public class MakeFifteenLevelManager : MonoBehaviour {
 	public void InitGame()
 	{
 		// Each attempt plays on its own copy of the level, which addMove may raise.
-		currentLevel = MakeFifteenLevelsManager.activeLevel = MakeFifteenLevelsManager.getLevel(currentLevel.level).copy();
+		currentLevel = MakeFifteenLevelsManager.activeLevel = MakeFifteenLevelsManager.getLevel(currentLevel.level).Copy();
 		updateGoldText();
 		// Raised on every start, retry and next level, so checkInterstitialStatus and the
 		// game-over bonus treat a count of 1 as the very first game.
