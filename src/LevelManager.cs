@@ -44,7 +44,6 @@ public class LevelManager : MonoBehaviour {
     // The level as the level table holds it; each attempt plays a copy of it (currentLevel).
     private Level tableLevel;
 
-    //*** start of the awake method
     void Awake()
     {
         #region singleton
@@ -72,9 +71,7 @@ public class LevelManager : MonoBehaviour {
         scoreTM = GameObject.Find("Canvas/CenterGroup/ScoreGroup/score").GetComponent<Text>();
         goldText = GameObject.Find("Canvas/CenterGroup/ScoreGroup/gold").GetComponent<Text>();
     }
-    //*** end of the awake method
 
-    //*** start of the OnApplicationPause method
     public void OnApplicationPause(bool isPause)
     {
         // Only reacts when the app resumes, not when it is paused.
@@ -83,17 +80,13 @@ public class LevelManager : MonoBehaviour {
             StartCoroutine(StartBannerAfter(10f));
         }
     }
-    //*** end of the OnApplicationPause method
     
-    //*** start of the StartBannerAfter method
     public IEnumerator StartBannerAfter(float seconds){
 
         yield return new WaitForSeconds(seconds);
         yield break;
     }
-    //*** end of the StartBannerAfter method
     
-    //*** start of the Start method
     // Use this for initialization
     void Start()
     {
@@ -114,18 +107,14 @@ public class LevelManager : MonoBehaviour {
        
         InitGame();
     }
-    //*** end of the Start method
 
-    //*** start of the updateGoldText method
     public void updateGoldText()
     {
         if (goldText != null) {
             goldText.text = GoldManager.count().ToString ();
         }
     }
-    //*** end of the updateGoldText method
 
-    //*** start of the InitGame method
     public void InitGame()
     {
         // The attempt plays a copy, so the move boost and the spins leave the level table as it is.
@@ -180,9 +169,7 @@ public class LevelManager : MonoBehaviour {
         Settings.instance.sendAnalyticsScreen("mod" + LevelsManager.activeLevel.mod.ToString() + "_level" + LevelsManager.activeLevel.level.ToString());
 
     }
-    //*** end of the InitGame method
 
-    //*** start of the prepareLevelBoard method
     public void prepareLevelBoard()
     {
         // The defaults are the 6x6 values. A largest side other than 6, 7 or 8 keeps scale 1.13.
@@ -275,9 +262,7 @@ public class LevelManager : MonoBehaviour {
         GameObject.Find("Canvas/CenterGroup/Board").transform.DOScale(new Vector3(boardScaleRatioCol,boardScaleRatioRow,1), 0.1f);
         GameObject.Find("Canvas/CenterGroup/Board").transform.DOLocalMove(new Vector3(boardPosX,boardPosY,0), 0.1f);
     }
-    //*** end of the prepareLevelBoard method
 
-    //*** start of the prepareLevelBar method
     public void prepareLevelBar()
     {
         // Destroy is deferred, so the old blocks still exist until the end of this frame.
@@ -298,9 +283,7 @@ public class LevelManager : MonoBehaviour {
             GameObject.Find("Canvas/CenterGroup/levelBar/moveGroup/moveCount").GetComponent<Text>().text = currentLevel.moveLimit.ToString();
         }
     }
-    //*** end of the prepareLevelBar method
 
-    //*** start of the prepareBoosts method
     public void prepareBoosts() {
         boost.setBoostGold (BoostType.Thunderstorm, 15);
         boost.setBoostGold (BoostType.Move, 15);
@@ -312,9 +295,7 @@ public class LevelManager : MonoBehaviour {
             boost.setMoveBoostText ("+3");
         }
     }
-    //*** end of the prepareBoosts method
 
-    //*** start of the updateMoveCount method
     public void updateMoveCount()
     {
         if (currentLevel.moveLimit > 0)
@@ -324,17 +305,13 @@ public class LevelManager : MonoBehaviour {
             setMoveCount(currentLevel.moveLimit - boardScript.moveCount);
         }
     }
-    //*** end of the updateMoveCount method
 
-    //*** start of the setMoveCount method
     public void setMoveCount(int moveCount)
     {
         if(moveCount >= 0)
             GameObject.Find("Canvas/CenterGroup/levelBar/moveGroup/moveCount").GetComponent<Text>().text = moveCount.ToString();
     }
-    //*** end of the setMoveCount method
 
-    //*** start of the putLevelBlock method
     public void putLevelBlock(int goal, int type, int value)
     {
         if (value>0)
@@ -351,18 +328,14 @@ public class LevelManager : MonoBehaviour {
         }
         
     }
-    //*** end of the putLevelBlock method
 
-    //*** start of the clearLevelBar method
     public void clearLevelBar()
     {
         foreach (Transform childTrans in levelBlockGrid.transform) {
             Destroy(childTrans.gameObject);
         }
     }
-    //*** end of the clearLevelBar method
 
-    //*** start of the blockReachAnimation method
     public void blockReachAnimation(int goal)
     {
         // Only goals with a value above 0 have a block, so the goal number must be one that was
@@ -374,16 +347,12 @@ public class LevelManager : MonoBehaviour {
         obj.GetComponentInChildren<Text>().DOColor(new Color32(50, 50, 50, 152), 0.6f);
         obj.GetComponent<Image>().DOColor(ThemeManager.theme.A1, 0.6f);
     }
-    //*** end of the blockReachAnimation method
 
-    //*** start of the gridClicked method
     public void gridClicked(int x, int y)
     {
         StartCoroutine(boardScript.checkBoardClick(x, y));
     }
-    //*** end of the gridClicked method
 
-    //*** start of the GameOver method
     public void GameOver() {
         SoundManager.instance.PlaySound("gameOverSound");
         if (LevelsManager.isDailyMode) {
@@ -399,9 +368,7 @@ public class LevelManager : MonoBehaviour {
         if (checkInterstitialStatus())
             SoundManager.instance.StopBackgroundMusic();
     }
-    //*** end of the GameOver method
 
-    //*** start of the LevelSuccess method
     public void LevelSuccess() {
         SoundManager.instance.PlaySound("bonusAnimation");
 
@@ -443,9 +410,7 @@ public class LevelManager : MonoBehaviour {
             }
         }
     }
-    //*** end of the LevelSuccess method
     
-    //*** start of the calculateLevelStar method
     public int calculateLevelStar() {
         // The float cast avoids integer division. With a limit of 20: 19 moves used gives 0.05, so
         // 1 star; 17 gives 0.15, so 2 stars; 10 gives 0.5, so 3 stars.
@@ -460,9 +425,7 @@ public class LevelManager : MonoBehaviour {
         }
         return star;
     }
-    //*** end of the calculateLevelStar method
 
-    //*** start of the nextLevelClicked method
     public void nextLevelClicked() {
         int newLevelNumber = currentLevel.level + 1;
         // Level numbers run from 1 to Count in the group. Going past the last one returns to the
@@ -476,25 +439,19 @@ public class LevelManager : MonoBehaviour {
             InitGame ();
         }
     }
-    //*** end of the nextLevelClicked method
     
-    //*** start of the retryLevelClicked method
     public void retryLevelClicked()
     {
         InitGame();
     }
-    //*** end of the retryLevelClicked method
 
-    //*** start of the getLevel method
     public Level getLevel(int mod, string group, int level) {
         if (level <= LevelsManager.levels [mod] [group].Count) {
             return LevelsManager.levels [mod] [group] [level];
         }
         return null;
     }
-    //*** end of the getLevel method
     
-    //*** start of the updateScore method
     public void updateScore(int newScore)
     {
         int oldScore = score;
@@ -510,9 +467,7 @@ public class LevelManager : MonoBehaviour {
         // The best score is saved on every score change, not only at the end of the level.
         PlayerPrefs.SetInt("Game.bestScoreLevel", bestScore);
     }
-    //*** end of the updateScore method
 
-    //*** start of the addMove method
     public void addMove (int move) {
         // In time mode the argument is ignored and 5 seconds are always added, matching the "+5"
         // label. The time is shown in the move counter.
@@ -524,16 +479,12 @@ public class LevelManager : MonoBehaviour {
             setMoveCount (boardScript.timeLeft);
         }
     }
-    //*** end of the addMove method
     
-    //*** start of the rewardedDisplayed method
     public void rewardedDisplayed () {
         videoAdClicked = true;
         GoldManager.increment (15);
     }
-    //*** end of the rewardedDisplayed method
     
-    //*** start of the checkInterstitialStatus method
     public bool checkInterstitialStatus()
     {
         bool isAdsTime = false;
@@ -546,11 +497,8 @@ public class LevelManager : MonoBehaviour {
         }
         return isAdsTime;
     }
-    //*** end of the checkInterstitialStatus method
 
-    //*** start of the requestInterstitials method
     public void requestInterstitials()
     {
     }
-    //*** end of the requestInterstitials method
 }
