@@ -182,8 +182,6 @@ namespace DG.Tweening
 		public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) =>
 			Tweener.V(null, () => getter(), v => setter(v), endValue, duration);
 
-		// Tweens not yet done (waiting for their first frame or running); Host.Settle asks this.
-
 		static void Update(float deltaTime)
 		{
 			foreach (Tween t in tweens.ToArray())

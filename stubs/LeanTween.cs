@@ -52,8 +52,6 @@ public static class LeanTween
 		Host.Busy.Add(() => tweens.Exists(d => !d.pingPong)); // a ping-pong tween runs until it is cancelled
 	}
 
-	// Tweens not yet done; Host.Settle asks this.
-
 	public static LTDescr color(RectTransform rectTrans, Color to, float time)
 	{
 		var d = new LTDescr { target = rectTrans, to = to, time = time };

@@ -1,5 +1,5 @@
 // Bare layout standing in for the Home scene and its popups: settings (switches, language), language, shop.
-// HomeParticle's floating squares are left out: decorative, no job needs them, and their endless tweens
+// HomeParticle's floating squares are left out: decorative, nothing here reads them, and their endless tweens
 // would keep every command on Home running for the 10 s that Host.Settle allows.
 using UnityEngine;
 using UnityEngine.UI;

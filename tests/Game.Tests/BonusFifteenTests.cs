@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Bonus Fifteen (job 17): the level list, the endless game and the levels, played from Home through Mods.
+// Bonus Fifteen: the level list, the endless game and the levels, played from Home through Mods.
 public class BonusFifteenTests
 {
 	static string Text(string path) => Play.Find<Text>(path).text;

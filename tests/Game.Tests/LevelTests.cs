@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// The level modes (jobs 15 and 16): the Mods screen, the groups screens, the level list, a level
+// The level modes: the Mods screen, the groups screens, the level list, a level
 // under each rule (scene GameLevel) and the daily level (scene DailyGame).
 public class LevelTests
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Make Fifteen (JOBS.md 18): the level list, the endless game and the level game, played from Home.
+// Make Fifteen: the level list, the endless game and the level game, played from Home.
 public class MakeFifteenTests
 {
 	const string Over = "Canvas/MakeFifteenGameOverPopup(Clone)", Continue = "Canvas/RewardedContinuePopup(Clone)";

@@ -8,7 +8,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-// The app shell's jobs (1-12), played from Home.
+// The app shell, played from Home.
 public class ShellTests
 {
 	const string SettingsPopup = "Canvas/SettingsPopup(Clone)";
