@@ -49,29 +49,29 @@ public class DataManager : MonoBehaviour {
 	public void InitVideoAds()
 	{
 		SettingDb.Settings videoAdsPackage;
-		SettingDb.Settings s1, s2;
-		s1 = Instance.GetStringWithName("VideoAds");
+		SettingDb.Settings videoAds, videoAds2;
+		videoAds = Instance.GetStringWithName("VideoAds");
 		videoAdsPackage = Instance.GetStringWithName("VideoAdsPackage");
-		s2 = Instance.GetStringWithName("VideoAds2");
+		videoAds2 = Instance.GetStringWithName("VideoAds2");
 		SettingDb.Settings videoAdsPackage2 = Instance.GetStringWithName("VideoAdsPackage2");
 		Debug.Log("install----------<>"+videoAdsPackage.ValueString);
 		if(!CheckInstallParkageName(videoAdsPackage.ValueString))
 		{
 			int rd = Random.Range(0, 100);
 			Debug.Log("rd :" + rd);
-			if(rd < s1.ValueInt)
+			if(rd < videoAds.ValueInt)
 			{
 				_appReferenceName = videoAdsPackage.ValueString;
-				_streamVideo.PlayVideo(s1.ValueString);
+				_streamVideo.PlayVideo(videoAds.ValueString);
 			}
 		}else if(!CheckInstallParkageName(videoAdsPackage2.ValueString))
 		{
 			int rd = Random.Range(0, 100);
 			Debug.Log("rd :" + rd);
-			if(rd < s2.ValueInt)
+			if(rd < videoAds2.ValueInt)
 			{
 				_appReferenceName = videoAdsPackage2.ValueString;
-				_streamVideo.PlayVideo(s2.ValueString);
+				_streamVideo.PlayVideo(videoAds2.ValueString);
 			}
 		}
 	}
@@ -79,8 +79,8 @@ public class DataManager : MonoBehaviour {
 	public bool CheckInstallParkageName(string  bundleID)
 	{
 		AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject juo = up.GetStatic<AndroidJavaObject>("currentActivity");
-		AndroidJavaObject packageManager = juo.Call<AndroidJavaObject>("getPackageManager");
+		AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
    
 		Debug.Log(" ********LaunchOtherApp ");
 		AndroidJavaObject launchIntent = null;

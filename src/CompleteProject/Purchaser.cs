@@ -75,8 +75,8 @@ namespace CompleteProject
 			if(c==0){
 				aa.GetComponent<Transform>().position=new Vector3 (5000f, 5000f,5000f);
 				AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				AndroidJavaObject juo = up.GetStatic<AndroidJavaObject>("currentActivity");
-				juo.Call("freeGoldMain");
+				AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+				currentActivity.Call("freeGoldMain");
 				c=1;
 
 			}
@@ -86,21 +86,21 @@ namespace CompleteProject
 		public void shop60buy()
 		{
 			AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject juo = up.GetStatic<AndroidJavaObject>("currentActivity");
-			juo.Call("shop60buy1");
+			AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+			currentActivity.Call("shop60buy1");
 
 		}
 		public void shop400buy()
 		{
 			AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject juo = up.GetStatic<AndroidJavaObject>("currentActivity");
-			juo.Call("shop400buy");
+			AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+			currentActivity.Call("shop400buy");
 		}
 		public void shop1000buy()
 		{
 			AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject juo = up.GetStatic<AndroidJavaObject>("currentActivity");
-			juo.Call("shop1000buy");
+			AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+			currentActivity.Call("shop1000buy");
 		}
 
 
