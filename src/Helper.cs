@@ -127,11 +127,11 @@ public class Helper : MonoBehaviour
 		return firstSession;
 	}
 
-	public static int daysLeft() {
+	public static int daysSinceFirstSession() {
 		return DateTime.Now.Subtract(getFirstSession()).Days;
 	}
 
 	public static TimeSpan timeLeftForNextDailyLevel() {
-		return getFirstSession().AddDays(daysLeft()+1).Subtract(DateTime.Now);
+		return getFirstSession().AddDays(daysSinceFirstSession()+1).Subtract(DateTime.Now);
 	}
 }

@@ -197,21 +197,21 @@ public class LevelsManager : MonoBehaviour
 
     public static void setDailyLevelPassed()
     {
-        // A stored day tag counts only while Helper.daysLeft() returns the same value; once it
+        // A stored day tag counts only while Helper.daysSinceFirstSession() returns the same value; once it
         // changes, the check reads false.
-        PlayerPrefs.SetString("DailyLevelPassedDay","Day"+Helper.daysLeft());
+        PlayerPrefs.SetString("DailyLevelPassedDay","Day"+Helper.daysSinceFirstSession());
     }
     public static void setDailyLevelPlayed()
     {
-        PlayerPrefs.SetString("DailyLevelPlayedDay", "Day" + Helper.daysLeft());
+        PlayerPrefs.SetString("DailyLevelPlayedDay", "Day" + Helper.daysSinceFirstSession());
     }
 
     public static bool isDailyLevelPassed()
     {
-        return PlayerPrefs.GetString("DailyLevelPassedDay") == "Day"+Helper.daysLeft();
+        return PlayerPrefs.GetString("DailyLevelPassedDay") == "Day"+Helper.daysSinceFirstSession();
     }
     public static bool isDailyLevelPlayed()
     {
-        return PlayerPrefs.GetString("DailyLevelPlayedDay") == "Day" + Helper.daysLeft();
+        return PlayerPrefs.GetString("DailyLevelPlayedDay") == "Day" + Helper.daysSinceFirstSession();
     }
 }
