@@ -6,7 +6,7 @@ using DG.Tweening;
 
 public class EndlessGameOverPopup : MonoBehaviour {
 	private int[,] boardMatrix;
-	private static OnBackButton rd;
+	private static OnBackButton backButtonCallback;
 	private string fileName = "screenshot.png";
   public void retryGame () {
     EndlessManager.instance.InitGame();

@@ -47,7 +47,7 @@ public class MakeFifteenGameOverPopup : MonoBehaviour
     public void openInAppPopup(){
         Settings.instance.showInAppPopup(string.Empty);
     }
-    private static OnBackButton rx;
+    private static OnBackButton backButtonCallback;
     public System.Collections.IEnumerator createBoardImage() {
         // The matrix has a one-cell border on every side, so the game cells use indices 1..columns
         // and 1..rows and the neighbour lookups at the edges stay in range.

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class MakeFifteenLevelGameOverController : MonoBehaviour
 {
-    private static OnBackButton rz;
+    private static OnBackButton backButtonCallback;
     
     public void Awake()
     {

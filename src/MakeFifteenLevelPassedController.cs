@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class MakeFifteenLevelPassedController : MonoBehaviour {
 
-    private static OnBackButton sc;
+    private static OnBackButton backButtonCallback;
 
     public void Awake (){
 		// The rewarded next-level button is always hidden here, and the white panel is shortened
