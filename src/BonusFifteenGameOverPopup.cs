@@ -18,17 +18,17 @@ public class BonusFifteenGameOverPopup : MonoBehaviour
 
 	public void Start()
 	{
-		Popup popupComponent = base.GetComponent<Popup>();
-		popupComponent.onBackButtonCallback = (OnBackButton)System.Delegate.Combine(popupComponent.onBackButtonCallback, new OnBackButton(delegate()
+		Popup popupComponent = GetComponent<Popup>();
+		popupComponent.onBackButtonCallback += delegate()
 		{
 			Transition.LoadLevel("Home", 1f, ThemeManager.theme.A1);
-		}));
-		base.StartCoroutine(createBoardImage());
+		};
+		StartCoroutine(createBoardImage());
 	}
 
 	public void clicked2x()
 	{
-		base.gameObject.transform.Find("2xStar").gameObject.SetActive(false);
+		gameObject.transform.Find("2xStar").gameObject.SetActive(false);
 
 		Settings.instance.sendAnalyticsEvent("BonusFifteen", "GameOverRewarded", "clicked", 0);
 	}
@@ -38,10 +38,10 @@ public class BonusFifteenGameOverPopup : MonoBehaviour
 		int rewardedGold = 15;
 
 		GoldManager.increment(rewardedGold);
-		base.gameObject.transform.Find("goldGroup/gold").GetComponent<Text>().text = GoldManager.count().ToString();
+		gameObject.transform.Find("goldGroup/gold").GetComponent<Text>().text = GoldManager.count().ToString();
 		// Adds the reward to the number already shown in the earned label; int.Parse throws if
 		// that label holds no integer.
-		base.gameObject.transform.Find("BoardGroup/earned/gold").GetComponent<Text>().text = (int.Parse(base.gameObject.transform.Find("BoardGroup/earned/gold").GetComponent<Text>().text) + rewardedGold).ToString();
+		gameObject.transform.Find("BoardGroup/earned/gold").GetComponent<Text>().text = (int.Parse(gameObject.transform.Find("BoardGroup/earned/gold").GetComponent<Text>().text) + rewardedGold).ToString();
 	}
 
 	public void rewardedClosed()
@@ -98,7 +98,7 @@ public class BonusFifteenGameOverPopup : MonoBehaviour
 
 			// The name joins x and y with no separator, so it only stays unique while both are
 			// single digits.
-			GameObject block = base.gameObject.transform.Find("BoardGroup/BoardImage/block_" + x.ToString() + y.ToString()).gameObject;
+			GameObject block = gameObject.transform.Find("BoardGroup/BoardImage/block_" + x.ToString() + y.ToString()).gameObject;
 
 			block.GetComponent<BlockManager>().setNumber(number, true);
 			block.transform.Find("upBlock").GetComponent<Image>().DOColor(themeColor1, 0.3f);
@@ -160,11 +160,11 @@ public class BonusFifteenGameOverPopup : MonoBehaviour
 						leftConnected = true;
 					}
 
-					base.gameObject.transform.Find("BoardGroup/BoardImage/block_" + col.ToString() + row.ToString()).GetComponent<BlockManager>().makeConnection(upConnected, rightConnected, downConnected, leftConnected);
+					gameObject.transform.Find("BoardGroup/BoardImage/block_" + col.ToString() + row.ToString()).GetComponent<BlockManager>().makeConnection(upConnected, rightConnected, downConnected, leftConnected);
 				}
 				else
 				{
-					base.gameObject.transform.Find("BoardGroup/BoardImage/block_" + col.ToString() + row.ToString()).GetComponent<BlockManager>().removeConnection();
+					gameObject.transform.Find("BoardGroup/BoardImage/block_" + col.ToString() + row.ToString()).GetComponent<BlockManager>().removeConnection();
 				}
 			}
 		}

@@ -27,15 +27,15 @@ public class BonusFifteenLevelBlockController : MonoBehaviour
 		{
 			BonusFifteenLevelsManager.activeLevel = BonusFifteenLevelsManager.getLevel(levelNumber);
 
-			base.StartCoroutine(loadLevelAnimation());
+			StartCoroutine(loadLevelAnimation());
 		}
 	}
 
 	public IEnumerator loadLevelAnimation()
 	{
-		base.gameObject.transform.DORotate(new Vector3(0f, 0f, 360f), 0.3f, RotateMode.FastBeyond360);
+		gameObject.transform.DORotate(new Vector3(0f, 0f, 360f), 0.3f, RotateMode.FastBeyond360);
 		// The button grows to cover the screen during the 0.3 s wait before the scene transition.
-		base.gameObject.transform.DOScale(new Vector3(30f, 30f, 30f), 0.3f);
+		gameObject.transform.DOScale(new Vector3(30f, 30f, 30f), 0.3f);
 		yield return new WaitForSeconds(0.3f);
 
 		GameObject.Find("LevelsManager").gameObject.GetComponent<SceneTransition>().PerformTransition();
@@ -51,15 +51,15 @@ public class BonusFifteenLevelBlockController : MonoBehaviour
 		// Stars are numbered from 1; a star count of 0 colours none.
 		for (int i = 1; i <= star; i++)
 		{
-			base.gameObject.transform.Find("active/stars/star" + i.ToString()).GetComponent<Image>().DOColor(ThemeManager.theme.E1, 0.3f);
+			gameObject.transform.Find("active/stars/star" + i.ToString()).GetComponent<Image>().DOColor(ThemeManager.theme.E1, 0.3f);
 		}
 
 		// Completed levels get a colour 70% of the way from E1 towards A2; the current level uses
 		// plain E1.
 		Color32 tempStarActive = Color.Lerp(ThemeManager.theme.E1, ThemeManager.theme.A2, 0.7f);
 
-		base.gameObject.GetComponent<Image>().DOColor(tempStarActive, 0.5f);
-		base.gameObject.transform.DORotate(new Vector3(0f, 0f, 360f), 0.5f, RotateMode.FastBeyond360);
+		gameObject.GetComponent<Image>().DOColor(tempStarActive, 0.5f);
+		gameObject.transform.DORotate(new Vector3(0f, 0f, 360f), 0.5f, RotateMode.FastBeyond360);
 	}
 
 	public void setCurrentLevel(int number)
@@ -71,7 +71,7 @@ public class BonusFifteenLevelBlockController : MonoBehaviour
 
 		Color32 tempStarActive = ThemeManager.theme.E1;
 
-		base.gameObject.GetComponent<Image>().DOColor(tempStarActive, 0.3f);
-		base.gameObject.transform.DORotate(new Vector3(0f, 0f, 360f), 0.3f, RotateMode.FastBeyond360);
+		gameObject.GetComponent<Image>().DOColor(tempStarActive, 0.3f);
+		gameObject.transform.DORotate(new Vector3(0f, 0f, 360f), 0.3f, RotateMode.FastBeyond360);
 	}
 }
