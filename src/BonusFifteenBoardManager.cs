@@ -37,8 +37,8 @@ public class BonusFifteenBoardManager : BoardManager
 
     }
     /// <summary>
-    /// Parses the "x;y;number;type" records written by saveBoardState; column 2 is the block number
-    /// and column 3 its type, passed to createBlock in that order. A saved board with no available
+    /// Parses the "x;y;number;type" records written by saveBoardState; field 2 is the block number
+    /// and field 3 its type, passed to createBlock in that order. A saved board with no available
     /// move is thrown away and a fresh board is built instead.
     /// </summary>
     IEnumerator BoardSetupFromString(string boardText)
@@ -46,14 +46,14 @@ public class BonusFifteenBoardManager : BoardManager
         foreach (Transform child in boardHolder) Destroy(child.gameObject);
         boardMatrix = new int[9, 9];
         blockObjectHolder = new GameObject[9, 9];
-        string[] rows = boardText.Split('|');
-        foreach (string row in rows)
+        string[] blockEntries = boardText.Split('|');
+        foreach (string blockEntry in blockEntries)
         {
-            string[] column = row.Split(';');
-            int x = int.Parse(column[0]);
-            int y = int.Parse(column[1]);
-            int number = int.Parse(column[2]);
-            int objectType = int.Parse(column[3]);
+            string[] blockDetails = blockEntry.Split(';');
+            int x = int.Parse(blockDetails[0]);
+            int y = int.Parse(blockDetails[1]);
+            int number = int.Parse(blockDetails[2]);
+            int objectType = int.Parse(blockDetails[3]);
 
 
             createBlock(x, y, objectType, number);

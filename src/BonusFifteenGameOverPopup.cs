@@ -81,9 +81,9 @@ public class BonusFifteenGameOverPopup : MonoBehaviour
 
 		string[] firstPrefsSplit = tempPlayerPrefsString.Split(new string[1] { "|" }, System.StringSplitOptions.None);
 
-		foreach (string player in firstPrefsSplit)
+		foreach (string blockEntry in firstPrefsSplit)
 		{
-			string[] secondPrefsSplit = player.Split(new string[1] { ";" }, System.StringSplitOptions.None);
+			string[] secondPrefsSplit = blockEntry.Split(new string[1] { ";" }, System.StringSplitOptions.None);
 
 			int x = int.Parse(secondPrefsSplit[0]);
 			int y = int.Parse(secondPrefsSplit[1]);
@@ -204,9 +204,9 @@ public class BonusFifteenGameOverPopup : MonoBehaviour
 
 	private bool checkExist(List<Vector2> coordinats, int x, int y)
 	{
-		foreach (Vector2 number in coordinats)
+		foreach (Vector2 coordinat in coordinats)
 		{
-			if (number.x == x && number.y == y)
+			if (coordinat.x == x && coordinat.y == y)
 			{
 				return true;
 			}

@@ -60,28 +60,28 @@ public class ClasicGameOverPopup : MonoBehaviour {
         // that.
         yield return new WaitForSeconds(0.7f);
         string boardString = PlayerPrefs.GetString("Game.boardTextForClasic");
-        string[] array = boardString.Split('|');
+        string[] blockEntries = boardString.Split('|');
 
-        foreach (string row in array)
+        foreach (string blockEntry in blockEntries)
         {
 
-            string[] blocks = row.Split(';');
-            int x            = int.Parse(blocks[0]),
-                y            = int.Parse(blocks[1]),
-                number       = int.Parse(blocks[2]),
-                color        = int.Parse(blocks[3]);
+            string[] blockDetails = blockEntry.Split(';');
+            int x            = int.Parse(blockDetails[0]),
+                y            = int.Parse(blockDetails[1]),
+                number       = int.Parse(blockDetails[2]),
+                color        = int.Parse(blockDetails[3]);
 
             boardMatrix[x, y] = color;
-            Color32 colorColor = ThemeManager.GetThemeColor("B", color);
+            Color32 blockColor = ThemeManager.GetThemeColor("B", color);
 
             // Names join the digits of x and y, e.g. x=3, y=7 gives "block_37"; this holds only
             // while both stay single-digit.
             GameObject block = gameObject.transform.Find("BoardImage/block_" + x.ToString() + y.ToString()).gameObject;
             block.GetComponent<BlockManager>().setNumber(number, false);
-            block.transform.Find("upBlock").GetComponent<Image>().DOColor(colorColor, 0.3f);
-            block.transform.Find("downBlock").GetComponent<Image>().DOColor(colorColor, 0.3f);
-            block.transform.Find("leftBlock").GetComponent<Image>().DOColor(colorColor, 0.3f);
-            block.transform.Find("rightBlock").GetComponent<Image>().DOColor(colorColor, 0.3f);
+            block.transform.Find("upBlock").GetComponent<Image>().DOColor(blockColor, 0.3f);
+            block.transform.Find("downBlock").GetComponent<Image>().DOColor(blockColor, 0.3f);
+            block.transform.Find("leftBlock").GetComponent<Image>().DOColor(blockColor, 0.3f);
+            block.transform.Find("rightBlock").GetComponent<Image>().DOColor(blockColor, 0.3f);
 
             // FastBeyond360 makes a full turn; otherwise a 360 target equals the current 0 and
             // nothing would spin.

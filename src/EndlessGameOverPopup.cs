@@ -38,7 +38,7 @@ public class EndlessGameOverPopup : MonoBehaviour {
 	}                
 	                
 	public void shareImage() {
-    string sEmailHint = PlayerPrefs.GetString("Game.boardTextForEndless");
+    string boardText = PlayerPrefs.GetString("Game.boardTextForEndless");
 	}
 
 	public IEnumerator shareAfter(float second) {
@@ -57,21 +57,21 @@ public class EndlessGameOverPopup : MonoBehaviour {
 		// Waits half a second so the popup is on screen before the blocks start turning.
 		yield return new WaitForSeconds (0.5f);				
 		string boardString = PlayerPrefs.GetString("Game.boardTextForEndless");
-		// Each entry is "x;y;brightness;colorId" and entries are joined by '|'; an empty or
+		// Each entry is "x;y;connectionCount;colorId" and entries are joined by '|'; an empty or
 		// malformed saved string makes int.Parse throw and ends the coroutine.
 		string[] boardArray = boardString.Split("|"[0]);
 		foreach (string bl in boardArray) {
 			string[] valueArray = bl.Split(";"[0]);
 			int x = int.Parse(valueArray[0]);
 			int y = int.Parse(valueArray[1]);
-			int brightness = int.Parse(valueArray[2]);
+			int connectionCount = int.Parse(valueArray[2]);
 			int colorId = int.Parse(valueArray[3]);
       boardMatrix[x,y] = colorId;
 			Color32 c = ThemeManager.GetThemeColor ("B", colorId);
 			// Block names join x and y with no separator, so "block_34" is x=3, y=4; this only
 			// stays unambiguous while both are single digits.
 			GameObject block = gameObject.transform.Find ("BoardGroup/BoardImage/block_" + x.ToString () + y.ToString ()).gameObject;
-			block.GetComponent<BlockManager> ().setNumber (brightness);                        
+			block.GetComponent<BlockManager> ().setNumber (connectionCount);                        
 			block.transform.Find("upBlock").GetComponent<Image>().DOColor(c, 0.3f);
 			block.transform.Find("downBlock").GetComponent<Image>().DOColor(c, 0.3f);
 			block.transform.Find("leftBlock").GetComponent<Image>().DOColor(c, 0.3f);

@@ -53,7 +53,7 @@ public class MakeFifteenGameOverPopup : MonoBehaviour
         // and 1..rows and the neighbour lookups at the edges stay in range.
         boardMatrix=new int[Settings.columns+2,Settings.rows+2];
         yield return new WaitForSeconds(0.5f);
-        // Each block entry is "x;y;pos;number", with entries separated by '|'. An empty or
+        // Each block entry is "x;y;connectionCount;number", with entries separated by '|'. An empty or
         // malformed string makes int.Parse throw and ends the coroutine partway through.
         var boardText=PlayerPrefs.GetString("Game.boardTextForMakeFifteen");
         var boardBlocks=boardText.Split('|');
@@ -61,7 +61,7 @@ public class MakeFifteenGameOverPopup : MonoBehaviour
         {
             var block=item.Split(';');
             int x=int.Parse(block[0]);int y=int.Parse(block[1]);
-            int pos=int.Parse(block[2]);
+            int connectionCount=int.Parse(block[2]);
             int number=int.Parse(block[3]);
             boardMatrix[x,y]=number;
             var color=ThemeManager.GetThemeColor("M",number);
@@ -69,7 +69,7 @@ public class MakeFifteenGameOverPopup : MonoBehaviour
             // "block_12". This lookup is only unambiguous while both coordinates are single
             // digits.
             var blockGO=this.gameObject.transform.Find("BoardGroup/BoardImage/block_"+x.ToString()+y.ToString()).gameObject;
-            blockGO.GetComponent<BlockManager>().setNumber(pos,true);
+            blockGO.GetComponent<BlockManager>().setNumber(connectionCount,true);
             blockGO.transform.Find("upBlock").GetComponent<Image>().DOColor(color,0.3f);
             blockGO.transform.Find("downBlock").GetComponent<Image>().DOColor(color,0.3f);
             blockGO.transform.Find("leftBlock").GetComponent<Image>().DOColor(color,0.3f);
