@@ -286,14 +286,14 @@ public class BonusFifteenManager : MonoBehaviour {
     /// 1000 gives about 68.6, shown as 69. Score 0 gives negative infinity, clamped to 1.
     /// </summary>
     public int getBetterThanPercetage (int score) {
-        float json = ((26.53f * Mathf.Log (score)) - 114.7f);
-        if (json > 99) {
-            json = 99;
+        float percentage = ((26.53f * Mathf.Log (score)) - 114.7f);
+        if (percentage > 99) {
+            percentage = 99;
         }
-        if (json < 1) {
-            json = 1;
+        if (percentage < 1) {
+            percentage = 1;
         }
-        return Mathf.RoundToInt (json);
+        return Mathf.RoundToInt (percentage);
     }
 
     /// <summary>

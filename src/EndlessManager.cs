@@ -257,15 +257,15 @@ public class EndlessManager : MonoBehaviour {
 		// Logarithmic estimate clamped to 1..99; e.g. a score of 1000 gives 15.32*ln(1000)-58.932,
 		// about 46.9, which rounds to 47. Mathf.Log(0) is negative infinity, so a score of 0 is
 		// clamped to 1.
-		float wp = (float)15.32 * Mathf.Log(score) - (float)58.932;
-		if (wp > 99) {
-			wp = 99;
+		float percentage = (float)15.32 * Mathf.Log(score) - (float)58.932;
+		if (percentage > 99) {
+			percentage = 99;
 		}
 	
-		if (wp < 1) {
-			wp = 1;
+		if (percentage < 1) {
+			percentage = 1;
 		}
-		return Mathf.RoundToInt(wp);
+		return Mathf.RoundToInt(percentage);
 	}	
 
 	/// <summary>

@@ -234,14 +234,14 @@ public class MakeFifteenManager : MonoBehaviour {
     /// Logarithmic fit of score to a "better than" percentage, clamped to 1..99.
     /// </summary>
     public int getBetterThanPercetage (int score) {
-        float json = ((26.53f * Mathf.Log (score)) - 114.7f);
-        if (json > 99) {
-            json = 99;
+        float percentage = ((26.53f * Mathf.Log (score)) - 114.7f);
+        if (percentage > 99) {
+            percentage = 99;
         }
-        if (json < 1) {
-            json = 1;
+        if (percentage < 1) {
+            percentage = 1;
         }
-        return Mathf.RoundToInt (json);
+        return Mathf.RoundToInt (percentage);
     }
 
     /// <summary>
