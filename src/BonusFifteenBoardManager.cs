@@ -8,7 +8,7 @@ using DG.Tweening;
 public class BonusFifteenBoardManager : BoardManager
 {
     public GameObject mblock1, mblock2, mblock3, mblock4, mblock5, mblock6, mblock7, mblock8, mblock9, mblock10, mblock11, mblock12;
-    private int forceType4MoveCount = -1;
+    private int forceType5MoveCount = -1;
     private bool goToType5 = false;
     private int bonusBlockCount = 0;
     private int bonusCount = 0;
@@ -627,7 +627,7 @@ public class BonusFifteenBoardManager : BoardManager
         );
     }
     /// <summary>
-    /// Only cells whose type is 0 are filled. When moveCount equals forceType4MoveCount one block
+    /// Only cells whose type is 0 are filled. When moveCount equals forceType5MoveCount one block
     /// is forced to type 5 and the trigger is reset to -1, so it fires once.
     /// </summary>
     public void PutNewBlocks()
@@ -641,10 +641,10 @@ public class BonusFifteenBoardManager : BoardManager
                 if (boardMatrix[x, y] == 0)
                 {
                     int type = WeightedRandomizer.From(weights).TakeOne();
-                    if (moveCount == forceType4MoveCount)
+                    if (moveCount == forceType5MoveCount)
                     {
                         type = 5;
-                        forceType4MoveCount = -1;
+                        forceType5MoveCount = -1;
                     }
                     // Type 5 blocks are always created with number 50.
                     if (type == 5)

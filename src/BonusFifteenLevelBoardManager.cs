@@ -38,7 +38,7 @@ public class BonusFifteenLevelBoardManager : BoardManager {
     /// Stays at -1 unless set elsewhere; PutNewBlocks forces a type 5 block on the move that equals
     /// it and then resets it to -1.
     /// </summary>
-    int forceType4MoveCount = -1;
+    int forceType5MoveCount = -1;
 
     IEnumerator BoardSetup () {
         foreach (Transform child in boardHolder) {
@@ -699,10 +699,9 @@ public class BonusFifteenLevelBoardManager : BoardManager {
             for (int y = 1; y <Settings.rows+1;y++){
                 if(boardMatrix [x, y] == 0){
                     int newBlockType = WeightedRandomizer.From(tempDictionary).TakeOne();
-                    // The forced block is type 5 even though the variable is named for type 4.
-                    if(moveCount==forceType4MoveCount){
+                    if(moveCount==forceType5MoveCount){
                         newBlockType=5;
-                        forceType4MoveCount=-1;
+                        forceType5MoveCount=-1;
                     }
                     // Type 5 blocks are created with number 50 rather than 1.
                     if(newBlockType==5){//wait for create new type4blocks,need trans

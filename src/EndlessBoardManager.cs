@@ -23,7 +23,7 @@ public class EndlessBoardManager : BoardManager
     /// -1 means no forced bonus tile is pending. Otherwise this is the moveCount at which
     /// PutNewBlocks places one.
     /// </summary>
-    private int forceType4MoveCount = -1;
+    private int forceType5MoveCount = -1;
 
     private IEnumerator BoardSetup()
     {
@@ -313,7 +313,7 @@ public class EndlessBoardManager : BoardManager
                         // The first bonus of the game schedules a forced bonus tile 1 to 4 moves
                         // later, since the integer Random.Range excludes its upper bound. It also
                         // sets the random type-5 weight to -95.
-                        forceType4MoveCount = moveCount + UnityEngine.Random.Range(1, 5);
+                        forceType5MoveCount = moveCount + UnityEngine.Random.Range(1, 5);
                         Settings.type5PercentageEndlessGame = -95;
                     }
                 }
@@ -388,7 +388,7 @@ public class EndlessBoardManager : BoardManager
             this.bonusCount++;
             // After each bonus use, a new forced bonus tile is scheduled 1 to 9 moves ahead.
             if (!EndlessManager.learn150Mode)
-                forceType4MoveCount = moveCount + UnityEngine.Random.Range(1, 10);
+                forceType5MoveCount = moveCount + UnityEngine.Random.Range(1, 10);
 
             // Falling moves the clicked block, so its old cell is looked up in oldAndNewCoordinats
             // to find where it landed. The bonus is then centred on the landing cell rather than
@@ -1141,10 +1141,10 @@ public class EndlessBoardManager : BoardManager
 
                     // Only the first empty cell scanned on the matching move becomes a bonus tile,
                     // because the counter is reset to -1 right away.
-                    if (moveCount == forceType4MoveCount)
+                    if (moveCount == forceType5MoveCount)
                     {
                         type = 5;
-                        forceType4MoveCount = -1;
+                        forceType5MoveCount = -1;
                     }
 
                     // Bonus tiles are always created with a connection count of 50.

@@ -7,7 +7,7 @@ using DG.Tweening;
 public class MakeFifteenBoardManager : BoardManager
 {
 	private bool goToType5;
-	private int forceType4MoveCount = -1;
+	private int forceType5MoveCount = -1;
 	private int bonusBlockCount;
 	private int bonusCount;
 
@@ -598,11 +598,11 @@ public class MakeFifteenBoardManager : BoardManager
 				if (boardMatrix [i, j] == 0) {
 					int type = WeightedRandomizer.From(typeWeights).TakeOne();
 
-					// forceType4MoveCount forces a type 5 tile on one chosen move and then resets
+					// forceType5MoveCount forces a type 5 tile on one chosen move and then resets
 					// to -1, so it fires once.
-					if (moveCount == forceType4MoveCount) {
+					if (moveCount == forceType5MoveCount) {
 						type = 5;
-						forceType4MoveCount = -1;
+						forceType5MoveCount = -1;
 					}
 
 					// Type 5 tiles are created with number 50 instead of the default 1.

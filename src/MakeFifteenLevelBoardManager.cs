@@ -32,7 +32,7 @@ public class MakeFifteenLevelBoardManager : BoardManager
     /// Move count at which PutNewBlocks forces a type 5 block; -1 means none, and it resets to -1
     /// once used.
     /// </summary>
-    private int forceType4MoveCount = -1;
+    private int forceType5MoveCount = -1;
 
     /// <summary>
     /// Set when a merge first produces that goal's number; checkLevelPassed also sets the flag for
@@ -929,11 +929,11 @@ public class MakeFifteenLevelBoardManager : BoardManager
                     int type = WeightedRandomizer.From(dict).TakeOne();
 
                     // Only the first empty cell filled on the forced move gets type 5.
-                    if (moveCount == forceType4MoveCount)
+                    if (moveCount == forceType5MoveCount)
                     {
                         type = 5;
                         
-                        forceType4MoveCount = -1;
+                        forceType5MoveCount = -1;
                     }
 
                     if (type == 5)
