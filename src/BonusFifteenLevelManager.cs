@@ -642,11 +642,11 @@ public class BonusFifteenLevelManager : MonoBehaviour
 	/// <summary>
 	/// Best score follows the running score and is saved on every update, not only at game end.
 	/// </summary>
-	public void updateScore(int newScore)
+	public void updateScore(int points)
 	{
 		int oldScore = score;
 		int oldBestScore = bestScore;
-		score += newScore;
+		score += points;
 		if (score >= bestScore)
 		{
 			bestScore = score;

@@ -360,10 +360,10 @@ public class BonusFifteenManager : MonoBehaviour {
         text.transform.DOLocalMoveY (-165f, 0.6f);
     }
 
-    public void updateScore (int newScore) {
+    public void updateScore (int points) {
         int lastScore = this.score;
         int lastBestScore = this.bestScore;
-        this.score += newScore;
+        this.score += points;
 
         // Best score is written on every score change, not only at game over.
         if (this.score >= this.bestScore) {

@@ -378,10 +378,10 @@ public class EndlessManager : MonoBehaviour {
 	text.transform.DOLocalMoveY (-165, 0.6f);
   }
                 
-    public void updateScore(int newScore) {
+    public void updateScore(int points) {
     int oldScore = this.score;
     int oldBestScore = this.bestScore;
-    this.score += newScore;		
+    this.score += points;		
     // The best score follows the score once it ties or passes it, and is saved on every update,
     // not only at game over.
     if (this.score >= this.bestScore)

@@ -452,11 +452,11 @@ public class LevelManager : MonoBehaviour {
         return null;
     }
     
-    public void updateScore(int newScore)
+    public void updateScore(int points)
     {
         int oldScore = score;
         int prevBest = bestScore;
-        score += newScore;
+        score += points;
         // Using >= keeps the best score equal to the score on ties too.
         if (score >= bestScore)
         {

@@ -611,12 +611,12 @@ public class MakeFifteenLevelManager : MonoBehaviour {
 		text.transform.DOLocalMoveY(-165f,0.6f);
 	}
 
-	public void updateScore(int newScore){
+	public void updateScore(int points){
 
 		int prevScore = score;
 		int prevBestScore = bestScore;
 		
-		score+=newScore;
+		score+=points;
 		// A tie also counts, so the best score follows the current score and is saved on every
 		// update.
 		if(score >= bestScore){
