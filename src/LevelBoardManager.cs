@@ -881,20 +881,20 @@ public class LevelBoardManager : BoardManager
                 if (boardMatrix[i, j] == 0 || boardMatrix[i, j] == 7 || boardMatrix[i, j] == 8)
                     continue;
 
-                // zeroCount is 1 plus the number of non-zero cells below j, counted up to the
+                // landingRow is 1 plus the number of non-zero cells below j, counted up to the
                 // first 0. Walls and empties count as filled. For example, with cells 1 = 3, 2 = 0
-                // and 3 = 0, the block at 4 gets zeroCount 2 and falls by 2, to cell 2.
-                int zeroCount = 1;
+                // and 3 = 0, the block at 4 gets landingRow 2 and falls by 2, to cell 2.
+                int landingRow = 1;
                 for (int k = 1; k < j; k++)
                 {
                     if (boardMatrix[i, k] != 8 && boardMatrix[i, k] != 7 && boardMatrix[i, k] == 0)
                     {
                         break;
                     }
-                    zeroCount++;
+                    landingRow++;
                 }
 
-                int fallCount = (j - zeroCount);
+                int fallCount = (j - landingRow);
                 if (fallCount > 0)
                 {
                     // Rows are visited bottom-up, so the cells below are already settled when a
@@ -1068,15 +1068,15 @@ public class LevelBoardManager : BoardManager
 
     public bool checkMoveCountReached()
     {
-        bool counter = false;
+        bool limitReached = false;
 
         // A moveLimit of 0 means the level has no move limit.
         if (LevelsManager.activeLevel.moveLimit > 0 && moveCount >= LevelsManager.activeLevel.moveLimit)
         {
-            counter = true;
+            limitReached = true;
         }
 
-        return counter;
+        return limitReached;
     }
 
     public bool checkLevelPassed()

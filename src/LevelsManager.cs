@@ -114,9 +114,9 @@ public class LevelsManager : MonoBehaviour
             }
         }
         // When every level is finished, no block has this number and no current level is marked.
-        if(levelsObject.TryGetValue(reachedLevel,out GameObject valuel))
+        if(levelsObject.TryGetValue(reachedLevel,out GameObject currentLevelBlock))
         {
-            valuel.GetComponent<LevelsBlockController>().setCurrentLevel(reachedLevel);
+            currentLevelBlock.GetComponent<LevelsBlockController>().setCurrentLevel(reachedLevel);
         }
 
     }
