@@ -744,16 +744,16 @@ public class BonusFifteenLevelBoardManager : BoardManager {
 							isLeftExist = true;
 						}
 						
-						var yes2 = getBlockObject (x, y);
-						if (yes2 != null) {
-							yes2.GetComponent<BlockManager> ().makeConnection(isUpExist, isRightExist, isDownExist, isLeftExist);
+						var blockObject = getBlockObject (x, y);
+						if (blockObject != null) {
+							blockObject.GetComponent<BlockManager> ().makeConnection(isUpExist, isRightExist, isDownExist, isLeftExist);
 						}
 
 					}
                     else{
-                        var yes2 = getBlockObject (x, y);
-                        if (yes2 != null) {
-                            yes2.GetComponent<BlockManager> ().removeConnection();
+                        var blockObject = getBlockObject (x, y);
+                        if (blockObject != null) {
+                            blockObject.GetComponent<BlockManager> ().removeConnection();
                         }
 
                     }

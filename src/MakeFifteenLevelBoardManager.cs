@@ -382,21 +382,21 @@ public class MakeFifteenLevelBoardManager : BoardManager
                         else
                             emptyLine++;
                     }
-                    int __y = y - emptyLine;
+                    int fallCount = y - emptyLine;
 
-                    if (__y > 0)
+                    if (fallCount > 0)
                     {
-                        boardMatrix[x, y - __y] = boardMatrix[x, y];
-                        blockObjectHolder[x, y - __y] = blockObjectHolder[x, y];
+                        boardMatrix[x, y - fallCount] = boardMatrix[x, y];
+                        blockObjectHolder[x, y - fallCount] = blockObjectHolder[x, y];
                         boardMatrix[x, y] = 0;
 
-                        GameObject object_ = getBlockObject(x, y);
-                        if (object_ != null)
+                        GameObject blockObject = getBlockObject(x, y);
+                        if (blockObject != null)
                         {
-                            getBlockObject(x, y).name = "block_" + x + (y - __y);
+                            getBlockObject(x, y).name = "block_" + x + (y - fallCount);
                             float xcoor = x * blockSize;
-                            oldAndNewCoordinats.Add(new int[] { x, y, x, y - __y });
-                            object_.transform.DOLocalMove(new Vector3(xcoor, (y - __y) * blockSize, 0f), 0.2f).SetEase(Ease.Linear);
+                            oldAndNewCoordinats.Add(new int[] { x, y, x, y - fallCount });
+                            blockObject.transform.DOLocalMove(new Vector3(xcoor, (y - fallCount) * blockSize, 0f), 0.2f).SetEase(Ease.Linear);
                         }
                     }
                 }
@@ -595,26 +595,26 @@ public class MakeFifteenLevelBoardManager : BoardManager
 		List<Vector2> squareBonusMatrix = new List<Vector2>();
 		squareBonusMatrix.Add(new Vector2(xcoor, ycoor));
 
-        int l_start = xcoor - spread;
-        int r_end = xcoor + spread;
-        int u_start = ycoor - spread;
-        int d_end = ycoor + spread;
+        int xmin = xcoor - spread;
+        int xmax = xcoor + spread;
+        int ymin = ycoor - spread;
+        int ymax = ycoor + spread;
 		
-		if(l_start < 1)
-			l_start = 1;
+		if(xmin < 1)
+			xmin = 1;
 			
-		if(u_start < 1)
-			u_start = 1;
+		if(ymin < 1)
+			ymin = 1;
 			
-		if(r_end > Settings.columns)
-			r_end = Settings.columns;
+		if(xmax > Settings.columns)
+			xmax = Settings.columns;
 			
-		if(d_end > Settings.rows)
-			d_end = Settings.rows;
+		if(ymax > Settings.rows)
+			ymax = Settings.rows;
 		
-		for(int x = l_start; x <= r_end; ++x)
+		for(int x = xmin; x <= xmax; ++x)
 		{
-			for(int y = u_start; y <= d_end; ++y)
+			for(int y = ymin; y <= ymax; ++y)
 			{
                 squareBonusMatrix.Add(new Vector2(x, y));		
 			}
@@ -753,12 +753,12 @@ public class MakeFifteenLevelBoardManager : BoardManager
         {
             for (int y = 1; y < Settings.rows + 1; ++y)
             {
-                GameObject object_ = getBlockObject(x, y);
+                GameObject blockObject = getBlockObject(x, y);
 
-                if (object_ == null)
+                if (blockObject == null)
                     continue;
 
-                object_.transform.DOPunchRotation(new Vector3(0f, 0f, 10f), 0.1f, 7, 1f);
+                blockObject.transform.DOPunchRotation(new Vector3(0f, 0f, 10f), 0.1f, 7, 1f);
             }
         }
     }
@@ -809,14 +809,14 @@ public class MakeFifteenLevelBoardManager : BoardManager
             int newX = (int) newList[x].x;
             int newY = (int) newList[x].y;
 
-            GameObject object_ = getBlockObject(randX, randY);
-            if (object_ != null)
+            GameObject blockObject = getBlockObject(randX, randY);
+            if (blockObject != null)
             {
-                object_.GetComponent<BlockManager>().type = tempBoardMatrix[randX, randY];
+                blockObject.GetComponent<BlockManager>().type = tempBoardMatrix[randX, randY];
                 // The block's name stores its new cell. boardFix finds blocks by this name, so it
                 // has to be set before boardFix runs.
-                object_.name = "block_" + newX + newY;
-                object_.transform.DOLocalMove(new Vector3(newX * blockSize, newY * blockSize, 0f), 0.25f).SetEase(Ease.OutQuad);
+                blockObject.name = "block_" + newX + newY;
+                blockObject.transform.DOLocalMove(new Vector3(newX * blockSize, newY * blockSize, 0f), 0.25f).SetEase(Ease.OutQuad);
             }
         }
 
@@ -864,16 +864,16 @@ public class MakeFifteenLevelBoardManager : BoardManager
         {
             for (int y = 1; y < Settings.rows + 1; ++y)
             {
-                GameObject object_ = GameObject.Find("block_" + x + y);
-                if (object_ == null)
+                GameObject blockObject = GameObject.Find("block_" + x + y);
+                if (blockObject == null)
                     continue;
-                BlockManager block = object_.GetComponent<BlockManager>();
+                BlockManager block = blockObject.GetComponent<BlockManager>();
 
                 if (block == null)
                     continue;
 
                 boardMatrix[x, y] = block.type;
-                blockObjectHolder[x, y] = object_;
+                blockObjectHolder[x, y] = blockObject;
             }
         }
 
@@ -998,21 +998,21 @@ public class MakeFifteenLevelBoardManager : BoardManager
                             }
                         }
 
-                        GameObject object_ = getBlockObject(x, y);
+                        GameObject blockObject = getBlockObject(x, y);
 
-                        if (object_ != null)
+                        if (blockObject != null)
                         {
-                            BlockManager blockManager = object_.GetComponent<BlockManager>();
+                            BlockManager blockManager = blockObject.GetComponent<BlockManager>();
                             blockManager.makeConnection(up, right, down, left);
                         }
                     }
                     else
                     {
-                        GameObject object_ = getBlockObject(x, y);
+                        GameObject blockObject = getBlockObject(x, y);
 
-                        if (object_ != null)
+                        if (blockObject != null)
                         {
-                            BlockManager blockManager = object_.GetComponent<BlockManager>();
+                            BlockManager blockManager = blockObject.GetComponent<BlockManager>();
                             blockManager.removeConnection();
                         }
                     }
@@ -1033,12 +1033,12 @@ public class MakeFifteenLevelBoardManager : BoardManager
 
         // use
         // mblock1 or mblock2 or mblock3...
-        var gameObject = (GameObject)GetType().GetField("mblock" + type.ToString()).GetValue(this);
+        var blockPrefab = (GameObject)GetType().GetField("mblock" + type.ToString()).GetValue(this);
 
         float xcoor = x * blockSize;
         float ycoor = y * blockSize;
 
-        var blockInstance = Instantiate(gameObject, new Vector3(xcoor, blockSize * (y + 2), 0f), Quaternion.identity);
+        var blockInstance = Instantiate(blockPrefab, new Vector3(xcoor, blockSize * (y + 2), 0f), Quaternion.identity);
 
         blockInstance.name = "block_" + x + y;
 
