@@ -7,7 +7,7 @@ using UnityEngine;
 public class SoundManager : MonoBehaviour {
 
 	public AudioSource backgroundMusic;
-	AudioSource gameMusic;
+	AudioSource soundEffects;
 
 	public AudioClip gameOverSound; 
     public AudioClip disableBlockSound;
@@ -41,7 +41,7 @@ public class SoundManager : MonoBehaviour {
 		DontDestroyOnLoad(gameObject);
 		
 		// audio source for sound effects
-		gameMusic = gameObject.AddComponent<AudioSource>();
+		soundEffects = gameObject.AddComponent<AudioSource>();
 	}
 
 	// Use this for initialization
@@ -69,8 +69,8 @@ public class SoundManager : MonoBehaviour {
             return;
         }
 
-        gameMusic.clip = blockClickSound;
-        gameMusic.Play();        
+        soundEffects.clip = blockClickSound;
+        soundEffects.Play();        
     }
 
 	public void PlaySingle(AudioClip clip)
@@ -80,8 +80,8 @@ public class SoundManager : MonoBehaviour {
             return;
         }
 
-		gameMusic.clip = clip;
-		gameMusic.Play();
+		soundEffects.clip = clip;
+		soundEffects.Play();
 	}
 	public void StopBackgroundMusic(){
 		backgroundMusicPlaying = false;
