@@ -42,14 +42,14 @@ public class BlockManager : MonoBehaviour
     {
         // Positions are rounded first so that small float drift after tweens does not shift the
         // tile into the neighbouring cell.
-        int x_grid = (int)Mathf.RoundToInt(gameObject.GetComponent<RectTransform>().anchoredPosition.x); 
-        int y_grid = (int)Mathf.RoundToInt(gameObject.GetComponent<RectTransform>().anchoredPosition.y); 
+        int x_grid = Mathf.RoundToInt(gameObject.GetComponent<RectTransform>().anchoredPosition.x); 
+        int y_grid = Mathf.RoundToInt(gameObject.GetComponent<RectTransform>().anchoredPosition.y); 
         // Integer grid cell from the tile's current anchored position. For example, a blockSize of
         // 80 and an anchoredPosition.x of 240.4 round to 240 and give column 3. The result
         // overwrites x and y on every tap, so the stored values follow wherever the tile has been
         // moved.
-        x = (int)Mathf.RoundToInt((float)(x_grid / BoardManager.blockSize));
-        y = (int)Mathf.RoundToInt((float)(y_grid / BoardManager.blockSize));
+        x = Mathf.RoundToInt(x_grid / BoardManager.blockSize);
+        y = Mathf.RoundToInt(y_grid / BoardManager.blockSize);
 
         // Every mode applies the same rule: while the game is busy the tap only plays the blocked
         // sound, and otherwise the cell goes to that mode's manager. Modes not listed here ignore
@@ -171,12 +171,12 @@ public class BlockManager : MonoBehaviour
     public void transformTo(int type){
         this.type = type;
         // Types outside 1 to 4 keep block1Color.
-        Color color = (Color)Settings.block1Color;
+        Color color = Settings.block1Color;
 
-        if (type == 1) color = (Color)Settings.block1Color;
-        else if (type == 2) color = (Color)Settings.block2Color;
-        else if (type == 3) color = (Color)Settings.block3Color;
-        else if (type == 4) color = (Color)Settings.block4Color;
+        if (type == 1) color = Settings.block1Color;
+        else if (type == 2) color = Settings.block2Color;
+        else if (type == 3) color = Settings.block3Color;
+        else if (type == 4) color = Settings.block4Color;
 
         rightBlock.GetComponent<Image>().DOColor(color, 0.6f);
         leftBlock.GetComponent<Image>().DOColor(color, 0.6f);
@@ -192,10 +192,10 @@ public class BlockManager : MonoBehaviour
         // The colour comes from the theme under the "M" group, indexed by type.
         Color32 color = ThemeManager.GetThemeColor("M",type);
 
-        rightBlock.GetComponent<Image>().DOColor((Color)color, 0.3f);
-        leftBlock.GetComponent<Image>().DOColor((Color)color, 0.3f);
-        upBlock.GetComponent<Image>().DOColor((Color)color, 0.3f);
-        downBlock.GetComponent<Image>().DOColor((Color)color, 0.3f);
+        rightBlock.GetComponent<Image>().DOColor(color, 0.3f);
+        leftBlock.GetComponent<Image>().DOColor(color, 0.3f);
+        upBlock.GetComponent<Image>().DOColor(color, 0.3f);
+        downBlock.GetComponent<Image>().DOColor(color, 0.3f);
         // Tags are built as "M" plus the type and must exist in the Unity tag list, or the
         // assignment throws.
         rightBlock.tag = "M"+type;
@@ -207,38 +207,34 @@ public class BlockManager : MonoBehaviour
 
     public void transType4(){
         type = 4;
-        Color32 color = new Color32();
-      
         // This uses the theme's B4, unlike transformTo, which uses Settings.block4Color for type
         // 4.
-        color = (Color32)ThemeManager.theme.B4;
+        Color32 color = ThemeManager.theme.B4;
      
 
 
-        rightBlock.GetComponent<Image>().DOColor((Color)color, 0.6f);
-        leftBlock.GetComponent<Image>().DOColor((Color)color, 0.6f);
-        upBlock.GetComponent<Image>().DOColor((Color)color, 0.6f);
-        downBlock.GetComponent<Image>().DOColor((Color)color, 0.6f);
+        rightBlock.GetComponent<Image>().DOColor(color, 0.6f);
+        leftBlock.GetComponent<Image>().DOColor(color, 0.6f);
+        upBlock.GetComponent<Image>().DOColor(color, 0.6f);
+        downBlock.GetComponent<Image>().DOColor(color, 0.6f);
         transform.DORotate(new Vector3(0,0,360), 0.6f, RotateMode.FastBeyond360);
     }
     public void transType5(){
         type = 5;
-        Color32 color = new Color32();
-  
-        color = ThemeManager.theme.B5;
+        Color32 color = ThemeManager.theme.B5;
         // Failures inside this block are swallowed, but the spin below still runs.
         try {
-            rightBlock.GetComponent<Image>().DOColor((Color)color, 0.3f);
-            leftBlock.GetComponent<Image>().DOColor((Color)color, 0.3f);
-            upBlock.GetComponent<Image>().DOColor((Color)color, 0.3f);
-            downBlock.GetComponent<Image>().DOColor((Color)color, 0.3f);
+            rightBlock.GetComponent<Image>().DOColor(color, 0.3f);
+            leftBlock.GetComponent<Image>().DOColor(color, 0.3f);
+            upBlock.GetComponent<Image>().DOColor(color, 0.3f);
+            downBlock.GetComponent<Image>().DOColor(color, 0.3f);
             rightBlock.tag = "B5";
             leftBlock.tag = "B5";
             upBlock.tag = "B5";
             downBlock.tag = "B5";
             // The number turns white at 230 of 255 alpha and switches to the bold font to stand
             // out on a type 5 tile.
-            gameObject.GetComponentInChildren<Text>().DOColor((Color)new Color32(255,255,255,230), 0.3f);
+            gameObject.GetComponentInChildren<Text>().DOColor(new Color32(255,255,255,230), 0.3f);
 
             gameObject.GetComponentInChildren<Text>().font = font_bold;
         }catch (Exception) { 
@@ -247,13 +243,12 @@ public class BlockManager : MonoBehaviour
     }
  
     public void changeColorType5(float time){
-        Color32 color = new Color32();
-        color = ThemeManager.theme.B5;
+        Color32 color = ThemeManager.theme.B5;
         try {
-            rightBlock.GetComponent<Image>().DOColor((Color)color, time);
-            leftBlock.GetComponent<Image>().DOColor((Color)color, time);
-            upBlock.GetComponent<Image>().DOColor((Color)color, time);
-            downBlock.GetComponent<Image>().DOColor((Color)color, time);
+            rightBlock.GetComponent<Image>().DOColor(color, time);
+            leftBlock.GetComponent<Image>().DOColor(color, time);
+            upBlock.GetComponent<Image>().DOColor(color, time);
+            downBlock.GetComponent<Image>().DOColor(color, time);
             rightBlock.tag = "B5";
             leftBlock.tag = "B5";
             upBlock.tag = "B5";
@@ -264,13 +259,12 @@ public class BlockManager : MonoBehaviour
         }
     }
     public void bonusFifteenTrans(float time){
-        Color32 color = new Color32();
-        color = ThemeManager.theme.M6;
+        Color32 color = ThemeManager.theme.M6;
         try {
-            rightBlock.GetComponent<Image>().DOColor((Color)color, time);
-            leftBlock.GetComponent<Image>().DOColor((Color)color, time);
-            upBlock.GetComponent<Image>().DOColor((Color)color, time);
-            downBlock.GetComponent<Image>().DOColor((Color)color, time);
+            rightBlock.GetComponent<Image>().DOColor(color, time);
+            leftBlock.GetComponent<Image>().DOColor(color, time);
+            upBlock.GetComponent<Image>().DOColor(color, time);
+            downBlock.GetComponent<Image>().DOColor(color, time);
            
             rightBlock.tag = "M6";
             leftBlock.tag = "M6";
@@ -293,16 +287,15 @@ public class BlockManager : MonoBehaviour
 
     public void transType(int type){
         this.type = type;
-        Color32 color = new Color32();
         // Grey level darkens by 20 per type step above 5. Type 5 gives 210, type 6 gives 190 and
         // type 9 gives 130; type 10 would give 110 but is raised to the 120 floor.
         int c = 210 - (type-5)*20;
         c = Mathf.Max(120,c);
-        color = new Color32((byte)c, (byte)c, (byte)c, 255);
-        rightBlock.GetComponent<Image>().DOColor((Color)color, 0.6f);
-        leftBlock.GetComponent<Image>().DOColor((Color)color, 0.6f);
-        upBlock.GetComponent<Image>().DOColor((Color)color, 0.6f);
-        downBlock.GetComponent<Image>().DOColor((Color)color, 0.6f);
+        Color32 color = new Color32((byte)c, (byte)c, (byte)c, 255);
+        rightBlock.GetComponent<Image>().DOColor(color, 0.6f);
+        leftBlock.GetComponent<Image>().DOColor(color, 0.6f);
+        upBlock.GetComponent<Image>().DOColor(color, 0.6f);
+        downBlock.GetComponent<Image>().DOColor(color, 0.6f);
         transform.DORotate(new Vector3(0,0,360), 0.6f, RotateMode.FastBeyond360);
     }
 
@@ -313,33 +306,33 @@ public class BlockManager : MonoBehaviour
         // Types outside 1 to 4 leave both colours at default Color32 (all channels zero), so the
         // blink then fades toward transparent black.
         if (type == 1){
-            color = (Color32)Color.Lerp((Color)ThemeManager.theme.B1, (Color)ThemeManager.theme.A2, 0.2f);
+            color = Color.Lerp(ThemeManager.theme.B1, ThemeManager.theme.A2, 0.2f);
             originalColor = ThemeManager.theme.B1;
         }else if (type == 2){
-            color = (Color32)Color.Lerp((Color)ThemeManager.theme.B2, (Color)ThemeManager.theme.A2, 0.2f);
+            color = Color.Lerp(ThemeManager.theme.B2, ThemeManager.theme.A2, 0.2f);
             originalColor = ThemeManager.theme.B2;
         }else if (type == 3){
-            color = (Color32)Color.Lerp((Color)ThemeManager.theme.B3, (Color)ThemeManager.theme.A2, 0.2f);
+            color = Color.Lerp(ThemeManager.theme.B3, ThemeManager.theme.A2, 0.2f);
             originalColor = ThemeManager.theme.B3;
         }else if (type == 4){ 
-            color = (Color32)Color.Lerp((Color)ThemeManager.theme.B4, (Color)ThemeManager.theme.A2, 0.2f);
+            color = Color.Lerp(ThemeManager.theme.B4, ThemeManager.theme.A2, 0.2f);
             originalColor = ThemeManager.theme.B4;
         }
 
         // Ping-pong loops never finish on their own, so the tween runs until it is cancelled. The
         // "blink" tag lets every blink be stopped together, and the completion callback restores
         // the base colour.
-        LeanTween.color(rightBlock.GetComponent<RectTransform>(), (Color)color, 1.0f).setTag("blink").setOnComplete( (object complete) => { 
-            rightBlock.GetComponent<Image>().color = (Color)originalColor;
+        LeanTween.color(rightBlock.GetComponent<RectTransform>(), color, 1.0f).setTag("blink").setOnComplete( (object complete) => { 
+            rightBlock.GetComponent<Image>().color = originalColor;
         } ).setEase(LeanTweenType.easeInExpo).setLoopPingPong();
-        LeanTween.color(leftBlock.GetComponent<RectTransform>(), (Color)color, 1.0f).setTag("blink").setOnComplete( (object complete) => { 
-            leftBlock.GetComponent<Image>().color = (Color)originalColor;
+        LeanTween.color(leftBlock.GetComponent<RectTransform>(), color, 1.0f).setTag("blink").setOnComplete( (object complete) => { 
+            leftBlock.GetComponent<Image>().color = originalColor;
         } ).setEase(LeanTweenType.easeInExpo).setLoopPingPong();
-        LeanTween.color(upBlock.GetComponent<RectTransform>(), (Color)color, 1.0f).setTag("blink").setOnComplete( (object complete) => { 
-            upBlock.GetComponent<Image>().color = (Color)originalColor;
+        LeanTween.color(upBlock.GetComponent<RectTransform>(), color, 1.0f).setTag("blink").setOnComplete( (object complete) => { 
+            upBlock.GetComponent<Image>().color = originalColor;
         } ).setEase(LeanTweenType.easeInExpo).setLoopPingPong();
-        LeanTween.color(downBlock.GetComponent<RectTransform>(), (Color)color, 1.0f).setTag("blink").setOnComplete( (object complete) => { 
-            downBlock.GetComponent<Image>().color = (Color)originalColor;
+        LeanTween.color(downBlock.GetComponent<RectTransform>(), color, 1.0f).setTag("blink").setOnComplete( (object complete) => { 
+            downBlock.GetComponent<Image>().color = originalColor;
         } ).setEase(LeanTweenType.easeInExpo).setLoopPingPong();
     }
 

@@ -238,7 +238,7 @@ public class BoardManager : MonoBehaviour
 
                     GameObject block = Instantiate(Settings.instance.block_blank, 
                                                         new Vector3(spawnX, heightOffset , 0f), 
-                                                        Quaternion.identity) as GameObject;
+                                                        Quaternion.identity);
 
                     block.name = "block_" + i + j;
 
@@ -577,8 +577,7 @@ public class BoardManager : MonoBehaviour
                     // emptyBlocksCurrentY stays j and minusStep is 0, so the block stays put.
                     for(int k = 1; k < j; k++)
                     {
-                        int emptyBlockCurrentY = boardMatrix [i , k];
-                        if(emptyBlockCurrentY == 0)
+                        if(boardMatrix [i , k] == 0)
                         {
                             emptyBlocksCurrentY = k;
                             break;
@@ -601,7 +600,7 @@ public class BoardManager : MonoBehaviour
                         oldAndNewCoordinats.Add(new int[]{i,j,i,j-minusStep});
                         
                         if(blockObject != null) 
-                        blockObject.transform.DOLocalMove(new Vector3(spawnX, (float)((j-minusStep) * blockSize) , 0f), 0.2f).SetEase(Ease.Linear);
+                        blockObject.transform.DOLocalMove(new Vector3(spawnX, (j-minusStep) * blockSize , 0f), 0.2f).SetEase(Ease.Linear);
                     }
 
                      
@@ -630,7 +629,7 @@ public class BoardManager : MonoBehaviour
                         oldAndNewCoordinats.Add(new int[]{i,j,i,j-emptyBlock});
                         
                         if(blockObject != null) 
-                        blockObject.transform.DOLocalMove(new Vector3(spawnX, (float)((j-emptyBlock) * blockSize) , 0f), 0.2f).SetEase(Ease.Linear);
+                        blockObject.transform.DOLocalMove(new Vector3(spawnX, (j-emptyBlock) * blockSize , 0f), 0.2f).SetEase(Ease.Linear);
                     }
                 }
             }
@@ -683,17 +682,16 @@ public class BoardManager : MonoBehaviour
     /// </summary>
     public int findEmptyBlock(int currentX , int currentY)
     {
-        int emptyBlocksCurrentY = 0;
+        int emptyCount = 0;
 
         for (int y = currentY; y > 0 ; y--)
         {
-            int emptyBlockCurrentY = boardMatrix [currentX , y];
-            if(emptyBlockCurrentY == 0)
+            if(boardMatrix [currentX , y] == 0)
             {
-                emptyBlocksCurrentY++;
+                emptyCount++;
             }
         }
-        return emptyBlocksCurrentY;
+        return emptyCount;
     }
 
     //blok oluştur
@@ -707,7 +705,7 @@ public class BoardManager : MonoBehaviour
         float xTo = x * blockSize;
         float yTo = y * blockSize;
 
-        GameObject block      = Instantiate(typeBlock, new Vector3(   xTo , blockSize * (y + 2) , 0f), Quaternion.identity) as GameObject;
+        GameObject block      = Instantiate(typeBlock, new Vector3(   xTo , blockSize * (y + 2) , 0f), Quaternion.identity);
         // The name joins x and y with no separator, so (1,11) and (11,1) would get the same name.
         block.name = "block_" + x + y;
         block.transform.position = new Vector3(xTo , blockSize * (y + 2) , 0f);

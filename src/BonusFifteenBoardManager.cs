@@ -401,8 +401,7 @@ public class BonusFifteenBoardManager : BoardManager
     public IEnumerator type4Bonus(int bonusCount, int x, int y)
     {
         Settings.isGameBusy = true;
-        List<Vector2> coordinats = new List<Vector2>();
-        coordinats = getSquareBonusMatrix(x, y, 1); // 3x3
+        List<Vector2> coordinats = getSquareBonusMatrix(x, y, 1); // 3x3
 
         SoundManager.instance.PlaySound("bonusAnimation");
 
@@ -524,7 +523,6 @@ public class BonusFifteenBoardManager : BoardManager
         yield return new WaitForSeconds(.6f);
         try
         {
-            string rowText = string.Empty;
             List<string> boardText = new List<string>();
             for (int x = 1; x < Settings.columns + 1; x++)
             {
@@ -551,7 +549,7 @@ public class BonusFifteenBoardManager : BoardManager
                     }
                 }
             }
-            rowText = string.Join("|", boardText.ToArray());
+            string rowText = string.Join("|", boardText.ToArray());
             PlayerPrefs.SetString("Game.boardTextForBonusFifteen", rowText);
             PlayerPrefs.SetInt("Game.setupBoardFromStringForBonusFifteen", 1);
             PlayerPrefs.SetInt("Game.bonusFifteen_score", BonusFifteenManager.instance.score);
@@ -572,8 +570,7 @@ public class BonusFifteenBoardManager : BoardManager
         deleteTutorialBoard();
         if (type == "connection")
         {
-            List<Vector2> coordinats = new List<Vector2>();
-            coordinats = getConnectionMatrix(x, y);
+            List<Vector2> coordinats = getConnectionMatrix(x, y);
             coordinats.Add(new Vector2(x, y));
             highlight(coordinats);
         }
@@ -595,9 +592,9 @@ public class BonusFifteenBoardManager : BoardManager
     /// </summary>
     public void SetTutorialText(string message, Color32 color, Color32 background, bool animated = true)
     {
-        GameObject.Find("Canvas/BottomGroup/bonusFifteenTutorialText/Text").GetComponent<Text>().DOColor((Color)color, 0.3f);
-        GameObject.Find("Canvas/BottomGroup/bonusFifteenTutorialText/border").GetComponent<Image>().DOColor((Color)color, 0.3f);
-        GameObject.Find("Canvas/BottomGroup/bonusFifteenTutorialText/Image").GetComponent<Image>().DOColor((Color)background, 0.3f);
+        GameObject.Find("Canvas/BottomGroup/bonusFifteenTutorialText/Text").GetComponent<Text>().DOColor(color, 0.3f);
+        GameObject.Find("Canvas/BottomGroup/bonusFifteenTutorialText/border").GetComponent<Image>().DOColor(color, 0.3f);
+        GameObject.Find("Canvas/BottomGroup/bonusFifteenTutorialText/Image").GetComponent<Image>().DOColor(background, 0.3f);
         if (animated)
         {
             GameObject.Find("Canvas/BottomGroup/bonusFifteenTutorialText/Text").transform.DOLocalMoveX(1500, .2f).OnComplete(() =>

@@ -493,9 +493,7 @@ public class BonusFifteenLevelBoardManager : BoardManager {
 
     public IEnumerator type4Bonus (int bonusCount,int x, int y) {
         Settings.isGameBusy=true;
-        List<Vector2> coordinats = null;
-        
-        coordinats = getSquareBonusMatrix(x, y, 1);
+        List<Vector2> coordinats = getSquareBonusMatrix(x, y, 1);
         // Walls and empty cells stay as they are.
         coordinats.RemoveAll(c => boardMatrix[(int)c.x, (int)c.y] == 70 || boardMatrix[(int)c.x, (int)c.y] == 80);
         SoundManager.instance.PlaySound("magicSound");
@@ -774,7 +772,7 @@ public class BonusFifteenLevelBoardManager : BoardManager {
         float kX = x * blockSize;
         float kY = y * blockSize;
         // Blocks spawn two rows above their cell and then slide down to it.
-        GameObject gO = (GameObject) Instantiate (goTemp, new Vector3 (kX, blockSize * (y + 2), 0), Quaternion.identity);
+        GameObject gO = Instantiate (goTemp, new Vector3 (kX, blockSize * (y + 2), 0), Quaternion.identity);
         gO.name = "block_" + x + y;
         gO.transform.position = new Vector3(kX,blockSize * (y + 2));
         gO.transform.SetParent (boardHolder, false);

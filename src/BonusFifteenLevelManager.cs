@@ -361,7 +361,7 @@ public class BonusFifteenLevelManager : MonoBehaviour
 		// Goal value 0 means the goal slot is unused and gets no block.
 		if (type > 0)
 		{
-			GameObject block = Instantiate(levelBlock, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject block = Instantiate(levelBlock, new Vector3(0, 0, 0), Quaternion.identity);
 			block.tag = "M" + type;
 			ThemeManager.instance.ApplyTheme(block, ThemeManager.instance.GetTheme(ThemeManager.instance.getActiveTheme()));
 			block.transform.Find("Text").GetComponent<Text>().text = type.ToString();

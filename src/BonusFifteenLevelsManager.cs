@@ -48,7 +48,7 @@ public class BonusFifteenLevelsManager : MonoBehaviour {
         // InitLevels after a short delay.
         foreach (KeyValuePair<int, BonusFifteenLevel> kvp in levels) {
             int levelNumber = kvp.Key;
-            BonusFifteenLevel level = (BonusFifteenLevel) kvp.Value;
+            BonusFifteenLevel level = kvp.Value;
 
             GameObject levelsBlockObject = Instantiate (levelsBlock, new Vector3 (0f, 0f, 0f), Quaternion.identity);
             levelsBlockObject.name = "level_" + levelNumber.ToString ();

@@ -14,7 +14,6 @@ public class Boost : MonoBehaviour {
     /// none matches. Callers below use the result without a null check.
     /// </summary>
     public BoostButton getBoostButton(BoostType type) {
-        BoostButton boostButton = null;
         foreach (Transform child in boostGroup.transform) {
             if (child.GetComponent<BoostButton>() != null)
                 if (child.GetComponent<BoostButton>().type == type) {
@@ -22,7 +21,7 @@ public class Boost : MonoBehaviour {
                 }
         }
 
-        return boostButton;
+        return null;
     }
 
     public void setBoostEnable(BoostType type, bool status) {

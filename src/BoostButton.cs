@@ -31,8 +31,6 @@ public class BoostButton : MonoBehaviour {
     }
 
     public void OnMouseDown() {
-        var isActive = this.isActive;
-        this.isActive = isActive;
         // Clicks are ignored while the board is animating a move.
         if (Settings.isGameBusy)
             return;

@@ -221,7 +221,6 @@ public class ClasicBoardManager : BoardManager {
     public IEnumerator saveBoardState() {
         yield return new WaitForSeconds(0.6f);
         try {
-            var blockText = string.Empty;
             var boardBlocks = new List<string>();
             for (var i = 1; i < Settings.columns + 1; i++)
             for (var j = 1; j < Settings.rows + 1; j++) {
@@ -232,7 +231,7 @@ public class ClasicBoardManager : BoardManager {
                 boardBlocks.Add(i + ";" + j + ";" + blockManager.connectionCount + ";" + blockManager.type);
             }
 
-            blockText = string.Join("|", boardBlocks.ToArray());
+            var blockText = string.Join("|", boardBlocks.ToArray());
             PlayerPrefs.SetString("Game.boardTextForClasic", blockText);
             PlayerPrefs.SetInt("Game.setupBoardFromStringForClasic", 1);
             PlayerPrefs.SetInt("Game.clasic_score", ClasicManager.instance.score);
@@ -242,8 +241,7 @@ public class ClasicBoardManager : BoardManager {
 
     public void tutorialStep(int x, int y, string type, string message) {
         if (type == "connection") {
-            var connectionMatrix = new List<Vector2>();
-            connectionMatrix = getConnectionMatrix(x, y);
+            var connectionMatrix = getConnectionMatrix(x, y);
             connectionMatrix.Add(new Vector2(x, y));
             highlight(connectionMatrix);
         }

@@ -892,9 +892,7 @@ public class EndlessBoardManager : BoardManager
     public IEnumerator type4Bonus(int bonusCount, int x, int y)
     {
         Settings.isGameBusy = true;
-        List<Vector2> coordinats = null;
-
-        coordinats = getBonusMatrixLevel(x, y, (bonusCount - 2));
+        List<Vector2> coordinats = getBonusMatrixLevel(x, y, (bonusCount - 2));
 
         SoundManager.instance.PlaySound("bonusAnimation");
 
@@ -1041,7 +1039,6 @@ public class EndlessBoardManager : BoardManager
 
         try
         {
-            string boardText = string.Empty;
             List<string> saveList = new List<string>();
 
             for (int i = 1; i < Settings.columns + 1; i++)
@@ -1062,7 +1059,7 @@ public class EndlessBoardManager : BoardManager
                 }
             }
 
-            boardText = string.Join("|", saveList.ToArray());
+            string boardText = string.Join("|", saveList.ToArray());
 
             PlayerPrefs.SetString("Game.boardTextForEndless", boardText);
             // This flag makes the next setupScene restore from the saved text instead of building
@@ -1081,8 +1078,7 @@ public class EndlessBoardManager : BoardManager
     {
         if (type == "connection")
         {
-            List<Vector2> board = new List<Vector2>();
-            board = getConnectionMatrix(x, y);
+            List<Vector2> board = getConnectionMatrix(x, y);
             board.Add(new Vector2(x, y));
             highlight(board);
         }

@@ -319,7 +319,7 @@ public class LevelManager : MonoBehaviour {
             // The prefab is picked by reflection, so the public field names must stay "levelBlock"
             // plus a number. Types outside 1–5 find no field.
             GameObject sourceObject = (GameObject)GetType().GetField("levelBlock"+type).GetValue(this);
-            GameObject levelBlock = (GameObject)Instantiate(sourceObject, new Vector3(0, 0, 0), Quaternion.identity);
+            GameObject levelBlock = Instantiate(sourceObject, new Vector3(0, 0, 0), Quaternion.identity);
             levelBlock.transform.Find("Text").GetComponent<Text>().text = value.ToString();
             // blockReachAnimation finds blocks by this "goalN" name.
             levelBlock.name = "goal"+goal.ToString();

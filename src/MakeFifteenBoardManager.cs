@@ -410,8 +410,7 @@ public class MakeFifteenBoardManager : BoardManager
 	public IEnumerator type4Bonus (int bonusCount, int x, int y)
 	{
 		Settings.isGameBusy = true;
-		List<Vector2> coordinats = null;
-		coordinats = getSquareBonusMatrix (x, y, 1);
+		List<Vector2> coordinats = getSquareBonusMatrix (x, y, 1);
 
 		SoundManager.instance.PlaySound("bonusAnimation");
 		
@@ -514,7 +513,6 @@ public class MakeFifteenBoardManager : BoardManager
 		// The wait lets fall and spawn tweens finish so every cell has a block before reading.
 		yield return new WaitForSeconds (0.6f);
 		try {
-			string boardText = string.Empty;
 			List<string> boardTextModuleList = new List<string> ();
 			for (int i = 1; i < Settings.columns + 1; i++) {
 				for (int j = 1; j < Settings.rows + 1; j++) {
@@ -531,7 +529,7 @@ public class MakeFifteenBoardManager : BoardManager
 					boardTextModuleList.Add (i + ";" + j + ";"+ blockManager.connectionCount + ";"+ boardMatrix [i, j]);
 				}
 			}
-			boardText = string.Join ("|", boardTextModuleList.ToArray());
+			string boardText = string.Join ("|", boardTextModuleList.ToArray());
 			PlayerPrefs.SetString ("Game.boardTextForMakeFifteen", boardText);
 			// The flag makes setupScene restore this board on the next start.
 			PlayerPrefs.SetInt ("Game.setupBoardFromStringForMakeFifteen", 1);
@@ -544,8 +542,7 @@ public class MakeFifteenBoardManager : BoardManager
 	{
 		deleteTutorialBoard ();
 		if (type == "connection") {
-			List<Vector2> connectionMatrix = new List<Vector2>();
-			connectionMatrix = getConnectionMatrix (x, y);
+			List<Vector2> connectionMatrix = getConnectionMatrix (x, y);
 			// getConnectionMatrix does not return the tapped tile itself, so it is added to
 			// highlight the whole group.
 			connectionMatrix.Add (new Vector2 (x, y));

@@ -646,8 +646,7 @@ public class MakeFifteenLevelBoardManager : BoardManager
     {
         Settings.isGameBusy = true;
 		
-        List<Vector2> coordinats = null;
-        coordinats = getSquareBonusMatrix(x, y, 1); // 3x3 maximum square free
+        List<Vector2> coordinats = getSquareBonusMatrix(x, y, 1); // 3x3 maximum square free
         // Walls and empty cells stay as they are.
         coordinats.RemoveAll(c => boardMatrix[(int)c.x, (int)c.y] == 70 || boardMatrix[(int)c.x, (int)c.y] == 80);
 

@@ -11,7 +11,7 @@ public class StartGamePopupOpener : PopupOpener {
     public override void OpenPopup()
     {
         //Create the popup
-        GameObject popup = (GameObject) Instantiate(popupPrefab);
+        GameObject popup = Instantiate(popupPrefab);
         popup.SetActive(true);
         popup.transform.localScale = Vector3.zero;
 

@@ -280,7 +280,7 @@ public class BonusFifteenTests
 		Assert.True(Shown(passed));
 		int stars = BonusFifteenLevelsManager.getFinishedLevelStar(1);
 		Assert.Equal(BonusFifteenLevelManager.instance.calculateLevelStar(), stars);
-		Assert.Equal((Color32)ThemeManager.theme.C6, (Color32)Play.Find<Image>(passed + "/Stars/star" + stars).color);
+		Assert.Equal(ThemeManager.theme.C6, (Color32)Play.Find<Image>(passed + "/Stars/star" + stars).color);
 		Assert.Equal(stars.ToString(), Text(passed + "/gold_row/gold"));
 		Assert.Equal(gold + stars, GoldManager.count());
 		Assert.Equal(1, BonusFifteenLevelsManager.getFinishedLevel());
