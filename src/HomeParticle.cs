@@ -30,7 +30,7 @@ public class HomeParticle : MonoBehaviour
           }
         );
 
-        Color32 color = colors[UnityEngine.Random.Range(0, 4)];
+        Color32 color = colors[UnityEngine.Random.Range(0, colors.Length)];
         transform.GetComponent<Image>().DOColor(color,0.1f);
         gameObject.transform.DORotate(new Vector3(0, 0, 360), Random.Range(15.0f, 30.0f), RotateMode.FastBeyond360);
     }

@@ -14,7 +14,7 @@ public class LevelsBlockController : MonoBehaviour {
     {
         // Taps are ignored while the scroll view is being dragged, so a swipe doesn't open a
         // level.
-        if (ScrollSnapRect.dragStatus != 0)
+        if (ScrollSnapRect.dragStatus != DragStatus.Stable)
             return;
         // A levelNumber of 0 means the tile was never unlocked by the setters below.
         if (levelNumber > 0)

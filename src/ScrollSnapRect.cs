@@ -47,11 +47,11 @@ public class ScrollSnapRect : MonoBehaviour, IBeginDragHandler, IEndDragHandler,
 
 		_dragging = false;
 
-		dragStatus = 0;
+		dragStatus = DragStatus.Stable;
 	}
 
 	public void OnDrag(PointerEventData aEventData){
-		dragStatus = 2;
+		dragStatus = DragStatus.dragging;
 
 		if (!_dragging) {
 			_dragging = true;
