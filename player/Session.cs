@@ -30,19 +30,19 @@ public static class Session
 
 	public static string Do(string line)
 	{
-		string[] a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		if (a.Length == 0) return "";
+		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return "";
 		var output = new StringBuilder();
-		switch (a[0])
+		switch (words[0])
 		{
 			case "tap":
-				Tap(int.Parse(a[1]), int.Parse(a[2]), output);
+				Tap(int.Parse(words[1]), int.Parse(words[2]), output);
 				break;
 			case "click":
-				Click(a[1], a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null, output);
+				Click(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null, output);
 				break;
 			case "key":
-				Host.PressedKeys.Add((KeyCode)Enum.Parse(typeof(KeyCode), a[1]));
+				Host.PressedKeys.Add((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
 				break;
 			case "pause":
 				// Android's order: the focus goes, then the app pauses; on resume, the reverse.
@@ -54,7 +54,7 @@ public static class Session
 				Host.SendApplicationFocus(true);
 				break;
 			case "wait":
-				Host.Run(float.Parse(a[1], CultureInfo.InvariantCulture));
+				Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 				break;
 			case "board":
 				return Board();
@@ -63,7 +63,7 @@ public static class Session
 			case "scene":
 				return SceneManager.GetActiveScene().name;
 			default:
-				return "unknown command: " + a[0];
+				return "unknown command: " + words[0];
 		}
 		Host.Settle();
 		for (; seenExceptions < Host.Exceptions.Count; seenExceptions++)

@@ -6,7 +6,7 @@ public static partial class Scenes
 {
 	// What both Bonus Fifteen games find on their canvas: board, score texts, pause button with its popup,
 	// the boost group and the sliding message; the manager object with its board script and Boost.
-	static GameObject BfGame(GameObject canvas, params System.Type[] manager)
+	static GameObject BfGame(GameObject canvas, params System.Type[] components)
 	{
 		Lay.At(canvas, "CenterGroup/Board");
 		foreach (var name in new[] { "bestScore", "score", "gold", "scoreAnimation" })
@@ -18,9 +18,9 @@ public static partial class Scenes
 		var message = Lay.At(canvas, "bonusMessage");
 		message.transform.localPosition = new Vector3(-2000, 0, 0);
 		Lay.Text(message, "Text");
-		var root = Lay.Root(manager[0].Name, manager);
+		var root = Lay.Root(components[0].Name, components);
 		root.AddComponent<Boost>().boostGroup = Lay.At(canvas, "CenterGroup/Boosts");
-		Lay.Set(root.GetComponent(manager[0]), "bonusMessageObject", message);
+		Lay.Set(root.GetComponent(components[0]), "bonusMessageObject", message);
 		return root;
 	}
 }

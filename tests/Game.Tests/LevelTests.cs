@@ -47,8 +47,8 @@ public class LevelTests
 	static Level Column()
 	{
 		var level = Own(color: 4);
-		for (int x = 2; x <= 6; x++)
-			for (int y = 1; y <= 6; y++) level.empty.Add(new[] { x, y });
+		for (int x = 2; x <= level.columns; x++)
+			for (int y = 1; y <= level.rows; y++) level.empty.Add(new[] { x, y });
 		return level;
 	}
 
