@@ -64,9 +64,9 @@ public class AndroidManager : MonoBehaviour
 			EndlessManager.instance.updateGoldText();
 
 			SoundManager.instance.PlaySound("magicSound");
-		int x = EndlessManager.instance.boost.getBoostGold(BoostType.Thunderstorm) * 2;
-		EndlessManager.instance.boost.setBoostGold (BoostType.Thunderstorm, x);
-		Settings.instance.sendAnalyticsEvent ("Classic", "Boost", "Thunderstorm", x);
+		int thunderstormGold = EndlessManager.instance.boost.getBoostGold(BoostType.Thunderstorm) * 2;
+		EndlessManager.instance.boost.setBoostGold (BoostType.Thunderstorm, thunderstormGold);
+		Settings.instance.sendAnalyticsEvent ("Classic", "Boost", "Thunderstorm", thunderstormGold);
 		
 	}
 	

@@ -140,9 +140,7 @@ public class BoardManager : MonoBehaviour
                 
                 // A new randomizer is built for each cell from the same weight table, so each cell
                 // is drawn independently.
-                var rate = WeightedRandomizer.From(matrix);
-                var r = rate.TakeOne(); 
-                boardMatrix[i , j] = r;
+                boardMatrix[i , j] = WeightedRandomizer.From(matrix).TakeOne();
             }
         }
 

@@ -56,9 +56,9 @@ public class BonusFifteenLevelBlockController : MonoBehaviour
 
 		// Completed levels get a colour 70% of the way from E1 towards A2; the current level uses
 		// plain E1.
-		Color32 tempStarActive = Color.Lerp(ThemeManager.theme.E1, ThemeManager.theme.A2, 0.7f);
+		Color32 blockColor = Color.Lerp(ThemeManager.theme.E1, ThemeManager.theme.A2, 0.7f);
 
-		gameObject.GetComponent<Image>().DOColor(tempStarActive, 0.5f);
+		gameObject.GetComponent<Image>().DOColor(blockColor, 0.5f);
 		gameObject.transform.DORotate(new Vector3(0f, 0f, 360f), 0.5f, RotateMode.FastBeyond360);
 	}
 
@@ -69,9 +69,9 @@ public class BonusFifteenLevelBlockController : MonoBehaviour
 		this.locked.SetActive(false);
 		this.text.text = number.ToString();
 
-		Color32 tempStarActive = ThemeManager.theme.E1;
+		Color32 blockColor = ThemeManager.theme.E1;
 
-		gameObject.GetComponent<Image>().DOColor(tempStarActive, 0.3f);
+		gameObject.GetComponent<Image>().DOColor(blockColor, 0.3f);
 		gameObject.transform.DORotate(new Vector3(0f, 0f, 360f), 0.3f, RotateMode.FastBeyond360);
 	}
 }

@@ -33,10 +33,10 @@ public static class SecurePlayerPrefs {
 		if (PlayerPrefs.HasKey (keyCrypt)) {
 
 			var DES = new DESEncryption ();
-			string originalVal = PlayerPrefs.GetString (keyCrypt);
+			string encryptedValue = PlayerPrefs.GetString (keyCrypt);
 			string originaValString;
 
-			DES.TryDecrypt (originalVal, password, out originaValString);
+			DES.TryDecrypt (encryptedValue, password, out originaValString);
 
 
 			return int.Parse(originaValString);
@@ -51,10 +51,10 @@ public static class SecurePlayerPrefs {
 		if (PlayerPrefs.HasKey (keyCrypt)) {
 
 			var DES = new DESEncryption ();
-			string originalVal = PlayerPrefs.GetString (keyCrypt);
+			string encryptedValue = PlayerPrefs.GetString (keyCrypt);
 			string originaValString;
 
-			DES.TryDecrypt (originalVal, password, out originaValString);
+			DES.TryDecrypt (encryptedValue, password, out originaValString);
 
 
 			return originaValString;

@@ -436,8 +436,7 @@ public class Settings : MonoBehaviour
         messageGroup.transform.DOLocalMove(new Vector3(0, -700, 0), 0.7f);
         yield return new WaitForSeconds(2f);
         
-        Transform t2 = GameObject.Find("Canvas/centerMessageGroup").transform;
-        t2.DOLocalMove(new Vector3(3000, -700, 0), 0.7f).OnComplete(() => {
+        GameObject.Find("Canvas/centerMessageGroup").transform.DOLocalMove(new Vector3(3000, -700, 0), 0.7f).OnComplete(() => {
             messageGroup.GetComponent<RectTransform>().anchoredPosition = new Vector3(-3000, -700, 0);
         });
     }
