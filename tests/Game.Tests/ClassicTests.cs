@@ -123,8 +123,8 @@ public class ClassicTests
 		for (int x = 1; x <= 8; x++)
 			for (int y = 1; y <= 8; y++)
 			{
-				var image = GameOverPopup.transform.Find("BoardImage/block_" + x + y).GetComponent<BlockManager>();
-				Assert.Equal(board[(x, y)].Contains(':') ? board[(x, y)].Split(':')[1] : "", image.textObject.text);
+				var block = GameOverPopup.transform.Find("BoardImage/block_" + x + y).GetComponent<BlockManager>();
+				Assert.Equal(board[(x, y)].Contains(':') ? board[(x, y)].Split(':')[1] : "", block.textObject.text);
 			}
 		Assert.Equal("congratulationSound", SoundManager.instance.GetComponents<AudioSource>().Last().clip.name);
 	}

@@ -60,8 +60,8 @@ public class MakeFifteenTests
 		foreach (var row in Play.Do("board").Split('\n').Where(l => l.Contains('|')))
 		{
 			var parts = row.Split('|');
-			var line = parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			for (int x = 0; x < line.Length; x++) cells[x + 1, int.Parse(parts[0])] = line[x];
+			var rowCells = parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			for (int x = 0; x < rowCells.Length; x++) cells[x + 1, int.Parse(parts[0])] = rowCells[x];
 		}
 		return cells;
 	}
