@@ -359,12 +359,11 @@ public class EndlessBoardManager : BoardManager
 
         if (blockManager.type == 5)
         {
-            // This local hides the bonusCount field and holds the group size including the clicked
-            // tile. type4Bonus uses bonusCount - 2 as its level, so a group of 5 gives level 3, a
-            // 3x3 square.
-            int bonusCount = (coordinats.Count + 1);
+            // The group size includes the clicked tile. type4Bonus uses it minus 2 as its level,
+            // so a group of 5 gives level 3, a 3x3 square.
+            int groupSize = (coordinats.Count + 1);
             SoundManager.instance.PlaySound("magicSound");
-            StartCoroutine(EndlessManager.instance.showMessageAndHide(bonusCount));
+            StartCoroutine(EndlessManager.instance.showMessageAndHide(groupSize));
 
             if (EndlessManager.tutorialMode)
             {
@@ -403,7 +402,7 @@ public class EndlessBoardManager : BoardManager
                 }
             }
 
-            StartCoroutine(type4Bonus(bonusCount, x, y));
+            StartCoroutine(type4Bonus(groupSize, x, y));
             com.adjust.sdk.Adjust.trackEvent(new com.adjust.sdk.AdjustEvent("ADJUST_EVENT_TOKEN"));
             Settings.instance.sendAnalyticsEvent("Classic", "k100", null, 0);
             yield return new WaitForSeconds(1.2f);
